@@ -60,3 +60,41 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>Starts a built app as its user does and feeds it shell input lines.</summary>
+    static class App
+    {
+        public static string Run(string project, string assembly, string dataHome, params string[] input)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Built.Dll(project, assembly));
+            start.Environment["XDG_DATA_HOME"] = dataHome;
+            using var process = Process.Start(start);
+            var stdout = process.StandardOutput.ReadToEndAsync();
+            var stderr = process.StandardError.ReadToEndAsync();
+            foreach (string line in input) process.StandardInput.WriteLine(line);
+            process.StandardInput.Close();
+            if (!process.WaitForExit(120_000)) { process.Kill(true); throw new TimeoutException(stdout.Result); }
+            return stdout.Result + stderr.Result;
+        }
+
+        /// <summary>The last value the shell printed for a control: its line, or its indented lines.</summary>
+        public static string Last(string output, string name)
+        {
+            string[] lines = output.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+            int at = Array.FindLastIndex(lines, l => l.StartsWith(name + ":"));
+            if (at < 0) return null;
+            string first = lines[at].Substring(name.Length + 1).Trim();
+            if (first != "") return first;
+            return string.Join("\n", lines.Skip(at + 1).TakeWhile(l => l.StartsWith("  ")).Select(l => l.Substring(2)));
+        }
+
+        public static List<string> Rows(string output, string name) =>
+            (Last(output, name) ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList();
+    }
+}

@@ -1,0 +1,164 @@
+// Stand-in for the UWP shell and window: a text shell. It runs the UI loop on the main thread with
+// a SynchronizationContext, prints the page's named controls as "name: value" lines, reads user
+// actions a line at a time from standard input, and after each one reprints the controls whose
+// shown value changed once the UI loop is idle. Device actions register themselves in Commands.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Windows.UI.Xaml.Controls;
+
+namespace Windows.UI.Xaml
+{
+    internal sealed class UiLoop : SynchronizationContext
+    {
+        readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        Thread thread;
+        volatile bool running;
+
+        public override SynchronizationContext CreateCopy() => this;
+        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (Thread.CurrentThread == thread) { d(state); return; }
+            Exception error = null;
+            using var done = new ManualResetEventSlim();
+            Post(_ => { try { d(state); } catch (Exception e) { error = e; } finally { done.Set(); } }, null);
+            done.Wait();
+            if (error != null) throw error;
+        }
+
+        public void Run()
+        {
+            thread = Thread.CurrentThread;
+            SetSynchronizationContext(this);
+            foreach (var (d, state) in queue.GetConsumingEnumerable())
+            {
+                running = true;
+                try { d(state); }
+                catch (Exception e) { Console.Error.WriteLine("Unhandled exception on the UI thread: " + e); }
+                running = false;
+            }
+        }
+
+        /// <summary>Returns once nothing has been queued or running for a short while.</summary>
+        public void WaitIdle()
+        {
+            for (int quiet = 0; quiet < 3; )
+            {
+                Thread.Sleep(30);
+                quiet = queue.Count == 0 && !running ? quiet + 1 : 0;
+            }
+        }
+    }
+
+    internal static class Shell
+    {
+        internal static readonly UiLoop Loop = new UiLoop();
+        /// <summary>Input actions added by the device side: name, then the rest of the line.</summary>
+        internal static readonly ConcurrentDictionary<string, Action<string>> Commands = new ConcurrentDictionary<string, Action<string>>();
+        /// <summary>Raised on the UI thread when the window is asked to close; returns what must finish first.</summary>
+        internal static Func<WaitHandle> Closing;
+        static readonly object output = new object();
+        static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+        static FrameworkElement page;
+
+        public static void Run(Action launch)
+        {
+            Loop.Post(_ => launch(), null);
+            new Thread(ReadInput) { IsBackground = true, Name = "shell input" }.Start();
+            Loop.Run();
+        }
+
+        public static void WriteLine(string line)
+        {
+            lock (output) Console.WriteLine(line);
+        }
+
+        internal static void Show(FrameworkElement content)
+        {
+            page = content;
+            shown.Clear();
+            PrintControls(true);
+        }
+
+        static void PrintControls(bool all)
+        {
+            if (page == null) return;
+            foreach (var named in page.Names)
+            {
+                string text = (named.Value as FrameworkElement)?.ShellText;
+                if (text == null || (!all && shown.TryGetValue(named.Key, out string old) && old == text)) continue;
+                shown[named.Key] = text;
+                WriteLine(named.Key + ":" + (text.StartsWith("\n") ? "" : " ") + text.Replace("\n", "\n  "));
+            }
+        }
+
+        static T Find<T>(string name) where T : class =>
+            page?.FindName(name) as T ?? throw new ArgumentException($"no {typeof(T).Name} named {name}");
+
+        static void ReadInput()
+        {
+            Loop.WaitIdle();
+            Loop.Send(_ => PrintControls(false), null);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line == "") continue;
+                int space = line.IndexOf(' ');
+                string command = space < 0 ? line : line.Substring(0, space);
+                string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+                if (command == "close") break;
+                try { Execute(command, rest); }
+                catch (Exception e) { WriteLine("error: " + e.Message); }
+                Loop.WaitIdle();
+                Loop.Send(_ => PrintControls(command == "show"), null);
+            }
+            Close();
+        }
+
+        static void Execute(string command, string rest)
+        {
+            string[] words = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            switch (command)
+            {
+                case "click":
+                    Loop.Send(_ =>
+                    {
+                        object element = page?.FindName(rest);
+                        if (element is RadioButton radio) radio.Check(page.Names.Select(n => n.Value));
+                        else Find<Button>(rest).OnClick();
+                    }, null);
+                    break;
+                case "type":
+                    Loop.Send(_ => Find<TextBox>(words[0]).Text = words.Length > 1 ? words[1] : "", null);
+                    break;
+                case "tap":
+                    Loop.Send(_ => Find<ListBox>(words[0]).Tap(int.Parse(words[1])), null);
+                    break;
+                case "wait":
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)));
+                    break;
+                case "show":
+                    break;
+                default:
+                    if (Commands.TryGetValue(command, out var action)) action(rest);
+                    else WriteLine("unknown input: " + command);
+                    break;
+            }
+        }
+
+        static void Close()
+        {
+            WaitHandle pending = null;
+            Loop.Send(_ => pending = Closing?.Invoke(), null);
+            pending?.WaitOne(TimeSpan.FromSeconds(30));
+            Loop.WaitIdle();
+            Loop.Send(_ => PrintControls(false), null);
+            Environment.Exit(0);
+        }
+    }
+}

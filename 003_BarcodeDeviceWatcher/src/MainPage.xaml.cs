@@ -6,15 +6,11 @@ using Windows.Foundation;
 using Windows.Foundation.Collections;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Input;
-using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Navigation;
 using Windows.Devices.PointOfService;
 using Windows.Security.Cryptography;
 using Windows.Devices.Enumeration;
-using Windows.UI.Popups;
 using Windows.UI.Core;
 
 namespace Barcode_DeviceWatcher
@@ -53,6 +49,14 @@ namespace Barcode_DeviceWatcher
         await Dispatcher.RunAsync(CoreDispatcherPriority.Low,
              () =>
              {
+                 // The row and its ID are removed together, so the list index still picks the
+                 // matching device ID.
+                 int index = myDeviceIDs.IndexOf(args.Id);
+                 if (index >= 0)
+                 {
+                     lstDevice.Items.RemoveAt(index);
+                     myDeviceIDs.RemoveAt(index);
+                 }
              });
         }
 

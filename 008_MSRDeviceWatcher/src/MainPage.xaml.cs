@@ -1,10 +1,10 @@
 using Windows.Devices.Enumeration;
 using Windows.Devices.PointOfService;
 using Windows.Foundation;
+using Windows.Security.Cryptography;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Navigation;
 
 namespace MSR_DeviceWatcher
 {
@@ -66,6 +66,8 @@ namespace MSR_DeviceWatcher
                     myMSR.StatusUpdated += MyMSR_StatusUpdated;
                     myClaimedMSR.ReleaseDeviceRequested += MyClaimedMSR_ReleaseDeviceRequested;
                     myClaimedMSR.VendorSpecificDataReceived += MyClaimedMSR_VendorSpecificDataReceived;
+                    myClaimedMSR.BankCardDataReceived += MyClaimedMSR_BankCardDataReceived;
+                    myClaimedMSR.AamvaCardDataReceived += MyClaimedMSR_AamvaCardDataReceived;
 
                     //Required
                     //Enable decoding data
@@ -111,16 +113,16 @@ namespace MSR_DeviceWatcher
             await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
             {
                 // All four tracks are added even when empty, so each swipe adds four rows.
-                lstMSRData.Items.Add(args.Report.Track1);
-                lstMSRData.Items.Add(args.Report.Track2);
-                lstMSRData.Items.Add(args.Report.Track3);
-                lstMSRData.Items.Add(args.Report.Track4);
+                lstMSRData.Items.Add(CryptographicBuffer.ConvertBinaryToString(BinaryStringEncoding.Utf8, args.Report.Track1.Data));
+                lstMSRData.Items.Add(CryptographicBuffer.ConvertBinaryToString(BinaryStringEncoding.Utf8, args.Report.Track2.Data));
+                lstMSRData.Items.Add(CryptographicBuffer.ConvertBinaryToString(BinaryStringEncoding.Utf8, args.Report.Track3.Data));
+                lstMSRData.Items.Add(CryptographicBuffer.ConvertBinaryToString(BinaryStringEncoding.Utf8, args.Report.Track4.Data));
              });
         }
 
         /// <summary>
-        /// This handler and the bank card handler below are never attached in this file, so their
-        /// rows appear only if something subscribes them.
+        /// This handler and the bank card handler below are attached with the vendor-specific one
+        /// once the reader is claimed.
         /// </summary>
         private async void MyClaimedMSR_AamvaCardDataReceived(ClaimedMagneticStripeReader sender, MagneticStripeReaderAamvaCardDataReceivedEventArgs args)
         {

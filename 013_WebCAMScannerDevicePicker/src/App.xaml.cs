@@ -2,7 +2,6 @@ using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Navigation;
 
 namespace WebCAMScanner_DevicePicker
 {
@@ -11,5 +10,15 @@ namespace WebCAMScanner_DevicePicker
     /// </summary>
     sealed partial class App : Application
     {
+        public App()
+        {
+            this.InitializeComponent();
+        }
+
+        protected override void OnLaunched(LaunchActivatedEventArgs e)
+        {
+            Window.Current.Content = new MainPage();
+            Window.Current.Activate();
+        }
     }
 }

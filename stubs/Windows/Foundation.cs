@@ -149,3 +149,9 @@ public static class WindowsRuntimeSystemExtensions
     public static TaskAwaiter GetAwaiter(this Windows.Foundation.IAsyncAction action)
         => action.AsTask().GetAwaiter();
 }
+
+namespace Windows.Foundation.Collections
+{
+    /// <summary>A set of named values, as app service messages carry them.</summary>
+    public sealed class ValueSet : global::System.Collections.Generic.Dictionary<string, object> { }
+}

@@ -1,7 +1,7 @@
 // Stand-in for the UWP shell and window: a text shell. It runs the UI loop on the main thread with
 // a SynchronizationContext, prints the page's named controls as "name: value" lines, reads user
 // actions a line at a time from standard input, and after each one reprints the controls whose
-// shown value changed once the UI loop is idle. Device actions register themselves in Commands.
+// shown value changed once the UI loop is idle. Device actions go to the DeviceHub.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -57,8 +57,6 @@ namespace Windows.UI.Xaml
     internal static class Shell
     {
         internal static readonly UiLoop Loop = new UiLoop();
-        /// <summary>Input actions added by the device side: name, then the rest of the line.</summary>
-        internal static readonly ConcurrentDictionary<string, Action<string>> Commands = new ConcurrentDictionary<string, Action<string>>();
         /// <summary>Raised on the UI thread when the window is asked to close; returns what must finish first.</summary>
         internal static Func<WaitHandle> Closing;
         static readonly object output = new object();
@@ -140,13 +138,12 @@ namespace Windows.UI.Xaml
                     Loop.Send(_ => Find<ListBox>(words[0]).Tap(int.Parse(words[1])), null);
                     break;
                 case "wait":
-                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)));
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(rest, global::System.Globalization.CultureInfo.InvariantCulture)));
                     break;
                 case "show":
                     break;
                 default:
-                    if (Commands.TryGetValue(command, out var action)) action(rest);
-                    else WriteLine("unknown input: " + command);
+                    if (!Windows.Devices.DeviceHub.Execute(command, rest)) WriteLine("unknown input: " + command);
                     break;
             }
         }

@@ -74,12 +74,12 @@ namespace Windows.Storage
     {
         internal StorageFolder(string path) { Path = path; }
         public string Path { get; }
-        public string Name => System.IO.Path.GetFileName(Path);
+        public string Name => global::System.IO.Path.GetFileName(Path);
 
         public IAsyncOperation<StorageFile> CreateFileAsync(string desiredName, CreationCollisionOption options) =>
             AsyncOperation<StorageFile>.Run(() =>
             {
-                string path = System.IO.Path.Combine(Path, desiredName);
+                string path = global::System.IO.Path.Combine(Path, desiredName);
                 if (File.Exists(path))
                 {
                     if (options == CreationCollisionOption.FailIfExists) throw new IOException("The file exists: " + path);
@@ -94,6 +94,6 @@ namespace Windows.Storage
     {
         internal StorageFile(string path) { Path = path; }
         public string Path { get; }
-        public string Name => System.IO.Path.GetFileName(Path);
+        public string Name => global::System.IO.Path.GetFileName(Path);
     }
 }

@@ -2,8 +2,8 @@
 // the controls the apps name, each with the members they use. The shell shows each named control
 // through its ShellText.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using global::System.Collections.Generic;
+using global::System.Collections.ObjectModel;
 using System.Linq;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Core;
@@ -78,7 +78,7 @@ namespace Windows.UI.Xaml.Data
         {
             string path = Path?.Path ?? "";
             if (item == null || path == "") return item;
-            if (path.StartsWith("[") && item is System.Collections.IList list)
+            if (path.StartsWith("[") && item is global::System.Collections.IList list)
                 return list[int.Parse(path.Trim('[', ']'))];
             return item.GetType().GetProperty(path)?.GetValue(item);
         }
@@ -212,7 +212,7 @@ namespace Microsoft.Toolkit.Uwp.UI.Controls
     public class DataGrid : Windows.UI.Xaml.Controls.Control
     {
         public ObservableCollection<DataGridColumn> Columns { get; } = new ObservableCollection<DataGridColumn>();
-        public System.Collections.IEnumerable ItemsSource { get; set; }
+        public global::System.Collections.IEnumerable ItemsSource { get; set; }
         public bool AutoGenerateColumns { get; set; }
         public bool IsReadOnly { get; set; }
 

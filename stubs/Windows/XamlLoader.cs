@@ -37,7 +37,7 @@ namespace Windows.UI.Xaml
                 if (name != null && created is FrameworkElement named)
                 {
                     named.Name = name;
-                    scope.Names.Add(new System.Collections.Generic.KeyValuePair<string, object>(name, created));
+                    scope.Names.Add(new global::System.Collections.Generic.KeyValuePair<string, object>(name, created));
                 }
             }
             foreach (XElement child in element.Elements()) Walk(child, scope);

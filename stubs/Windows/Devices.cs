@@ -3,9 +3,10 @@
 // dismiss, scan DATA [SYMBOLOGY], swipe T1|T2|T3|T4, attach KIND NAME, detach ID,
 // status ID VALUE [EXTENDED], contend ID.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using Windows.Devices.Enumeration;
 using Windows.Devices.PointOfService;
 using Windows.Foundation;
@@ -83,6 +84,7 @@ namespace Windows.Devices
             new Device { Id = "drawer-1", Name = "Cash Drawer", Kind = "CashDrawer" },
         };
         internal static readonly List<DeviceWatcher> Watchers = new List<DeviceWatcher>();
+        static readonly BlockingCollection<Action> events = StartEvents();
         static readonly Dictionary<string, string> kinds = new Dictionary<string, string>
         {
             ["scanner"] = "BarcodeScanner", ["camera"] = "BarcodeScanner", ["msr"] = "MagneticStripeReader",
@@ -91,6 +93,38 @@ namespace Windows.Devices
         static (List<DeviceInformation> Choices, AsyncOperation<DeviceInformation> Operation) picker;
 
         internal static string Selector(string kind) => "pos:" + kind;
+
+        /// <summary>
+        /// Device events found by enumeration are raised one at a time off the UI thread, each once
+        /// the app has gone idle after the one before.
+        /// </summary>
+        static BlockingCollection<Action> StartEvents()
+        {
+            var queue = new BlockingCollection<Action>();
+            new Thread(() =>
+            {
+                foreach (Action raise in queue.GetConsumingEnumerable())
+                {
+                    raise();
+                    for (int seen = -1; seen != Shell.Loop.Posted; Thread.Sleep(200))
+                    {
+                        Shell.Loop.WaitIdle();
+                        seen = Shell.Loop.Posted;
+                    }
+                    Interlocked.Decrement(ref Pending);
+                }
+            }) { IsBackground = true, Name = "device events" }.Start();
+            return queue;
+        }
+
+        /// <summary>Device events queued or still being handled.</summary>
+        internal static int Pending;
+
+        internal static void Raise(Action raise)
+        {
+            Interlocked.Increment(ref Pending);
+            events.Add(raise);
+        }
 
         internal static List<Device> Present(IEnumerable<string> selectors)
         {
@@ -243,7 +277,7 @@ namespace Windows.Devices.Enumeration
                 present = DeviceHub.Present(new[] { selector });
                 DeviceHub.Watchers.Add(this);
             }
-            Task.Run(() => present.ForEach(RaiseAdded));
+            present.ForEach(device => DeviceHub.Raise(() => RaiseAdded(device)));
         }
 
         internal void RaiseAdded(Device device)

@@ -16,9 +16,15 @@ namespace Windows.UI.Xaml
         readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
         Thread thread;
         volatile bool running;
+        /// <summary>Counts the work ever queued, so the shell can tell when there was some.</summary>
+        internal int Posted;
 
         public override SynchronizationContext CreateCopy() => this;
-        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            Interlocked.Increment(ref Posted);
+            queue.Add((d, state));
+        }
 
         public override void Send(SendOrPostCallback d, object state)
         {
@@ -62,11 +68,13 @@ namespace Windows.UI.Xaml
         static readonly object output = new object();
         static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
         static FrameworkElement page;
+        static bool closed;
 
         public static void Run(Action launch)
         {
             Loop.Post(_ => launch(), null);
             new Thread(ReadInput) { IsBackground = true, Name = "shell input" }.Start();
+            new Thread(Repaint) { IsBackground = true, Name = "shell repaint" }.Start();
             Loop.Run();
         }
 
@@ -84,7 +92,7 @@ namespace Windows.UI.Xaml
 
         static void PrintControls(bool all)
         {
-            if (page == null) return;
+            if (page == null || closed) return;
             foreach (var named in page.Names)
             {
                 string text = (named.Value as FrameworkElement)?.ShellText;
@@ -94,12 +102,33 @@ namespace Windows.UI.Xaml
             }
         }
 
+        /// <summary>Like a window, reprints the controls that changed whenever the app goes idle after some work.</summary>
+        static void Repaint()
+        {
+            int seen = 0;
+            while (true)
+            {
+                Thread.Sleep(50);
+                if (Loop.Posted == seen) continue;
+                Loop.WaitIdle();
+                Loop.Send(_ => PrintControls(false), null);
+                seen = Loop.Posted;
+            }
+        }
+
         static T Find<T>(string name) where T : class =>
             page?.FindName(name) as T ?? throw new ArgumentException($"no {typeof(T).Name} named {name}");
 
-        static void ReadInput()
+        /// <summary>Waits until the app is idle and no device event is left to handle.</summary>
+        static void Settle()
         {
             Loop.WaitIdle();
+            while (Windows.Devices.DeviceHub.Pending > 0) { Thread.Sleep(30); Loop.WaitIdle(); }
+        }
+
+        static void ReadInput()
+        {
+            Settle();
             Loop.Send(_ => PrintControls(false), null);
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -112,7 +141,7 @@ namespace Windows.UI.Xaml
                 if (command == "close") break;
                 try { Execute(command, rest); }
                 catch (Exception e) { WriteLine("error: " + e.Message); }
-                Loop.WaitIdle();
+                Settle();
                 Loop.Send(_ => PrintControls(command == "show"), null);
             }
             Close();
@@ -153,8 +182,8 @@ namespace Windows.UI.Xaml
             WaitHandle pending = null;
             Loop.Send(_ => pending = Closing?.Invoke(), null);
             pending?.WaitOne(TimeSpan.FromSeconds(30));
-            Loop.WaitIdle();
-            Loop.Send(_ => PrintControls(false), null);
+            Settle();
+            Loop.Send(_ => { PrintControls(false); closed = true; }, null);
             Environment.Exit(0);
         }
     }

@@ -23,7 +23,7 @@ namespace Tests
 
         public static string TempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "pos-tests-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "pos-" + Guid.NewGuid().ToString("N").Substring(0, 10));
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -71,16 +71,9 @@ namespace Tests
     {
         public static string Run(string project, string assembly, string dataHome, params string[] input)
         {
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Built.Dll(project, assembly));
-            start.Environment["XDG_DATA_HOME"] = dataHome;
-            using var process = Process.Start(start);
-            var stdout = process.StandardOutput.ReadToEndAsync();
-            var stderr = process.StandardError.ReadToEndAsync();
-            foreach (string line in input) process.StandardInput.WriteLine(line);
-            process.StandardInput.Close();
-            if (!process.WaitForExit(120_000)) { process.Kill(true); throw new TimeoutException(stdout.Result); }
-            return stdout.Result + stderr.Result;
+            using var app = new AppSession(project, assembly, dataHome);
+            foreach (string line in input) app.Send(line);
+            return app.Close();
         }
 
         /// <summary>The last value the shell printed for a control: its line, or its indented lines.</summary>
@@ -96,5 +89,79 @@ namespace Tests
 
         public static List<string> Rows(string output, string name) =>
             (Last(output, name) ?? "").Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList();
+    }
+}
+
+namespace Tests
+{
+    using System.Text;
+    using System.Text.RegularExpressions;
+
+    /// <summary>A running app: input lines sent one by one, its output collected as it comes.</summary>
+    sealed class AppSession : IDisposable
+    {
+        readonly Process process;
+        readonly StringBuilder output = new StringBuilder();
+
+        public AppSession(string project, string assembly, string dataHome, string posConfiguration = null)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Built.Dll(project, assembly));
+            start.Environment["XDG_DATA_HOME"] = dataHome;
+            if (posConfiguration != null) start.Environment["POS_CONFIGURATION"] = posConfiguration;
+            process = Process.Start(start);
+            readers = new[] { Collect(process.StandardOutput), Collect(process.StandardError) };
+        }
+
+        readonly Thread[] readers;
+
+        Thread Collect(StreamReader reader)
+        {
+            var thread = new Thread(() =>
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null) lock (output) output.Append(line).Append('\n');
+            }) { IsBackground = true };
+            thread.Start();
+            return thread;
+        }
+
+        public string Output { get { lock (output) return output.ToString(); } }
+
+        public void Send(string line) => process.StandardInput.WriteLine(line);
+
+        /// <summary>Waits until the output holds the text, counting from the given number of occurrences.</summary>
+        public void WaitFor(string text, int times = 1, int seconds = 30)
+        {
+            var deadline = DateTime.Now.AddSeconds(seconds);
+            while (Regex.Matches(Output, Regex.Escape(text)).Count < times)
+            {
+                if (DateTime.Now > deadline || process.HasExited) throw new TimeoutException($"no '{text}' in:\n{Output}");
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>Ends the input, as closing the window does, and returns all the output once the app has ended.</summary>
+        public string Close()
+        {
+            process.StandardInput.Close();
+            var deadline = DateTime.Now.AddSeconds(120);
+            while (!process.HasExited && DateTime.Now < deadline) Thread.Sleep(50);
+            if (!process.HasExited) throw new TimeoutException(Output);
+            foreach (var reader in readers) reader.Join(10_000);
+            return Output;
+        }
+
+        public int? FullTrustProcessId()
+        {
+            Match m = Regex.Match(Output, @"launched full-trust process \S+ \(pid (\d+)\)");
+            return m.Success ? int.Parse(m.Groups[1].Value) : null;
+        }
+
+        public void Dispose()
+        {
+            foreach (int? id in new[] { (int?)process.Id, FullTrustProcessId() })
+                try { if (id != null) Process.GetProcessById(id.Value).Kill(true); } catch (ArgumentException) { } catch (InvalidOperationException) { }
+        }
     }
 }

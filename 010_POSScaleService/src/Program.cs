@@ -250,7 +250,7 @@ namespace POSScaleService
                 case "endProcess":
                     response.Add("response", "processEnded");
 
-                    var status = args.Request.SendResponseAsync(response);
+                    var statusEnd = args.Request.SendResponseAsync(response);
                     // Clearing the flag lets the polling loop in Main end within about a second,
                     // which ends the process. The response is sent first but not awaited, so it
                     // may not reach the app before exit.

@@ -111,18 +111,15 @@ namespace Windows.Devices
                         Shell.Loop.WaitIdle();
                         seen = Shell.Loop.Posted;
                     }
-                    Interlocked.Decrement(ref Pending);
+                    Interlocked.Decrement(ref Shell.Pending);
                 }
             }) { IsBackground = true, Name = "device events" }.Start();
             return queue;
         }
 
-        /// <summary>Device events queued or still being handled.</summary>
-        internal static int Pending;
-
         internal static void Raise(Action raise)
         {
-            Interlocked.Increment(ref Pending);
+            Interlocked.Increment(ref Shell.Pending);
             events.Add(raise);
         }
 

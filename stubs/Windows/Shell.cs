@@ -15,7 +15,8 @@ namespace Windows.UI.Xaml
     {
         readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
         Thread thread;
-        volatile bool running;
+        /// <summary>Work queued or running, counted from Post to its end.</summary>
+        int outstanding;
         /// <summary>Counts the work ever queued, so the shell can tell when there was some.</summary>
         internal int Posted;
 
@@ -23,6 +24,7 @@ namespace Windows.UI.Xaml
         public override void Post(SendOrPostCallback d, object state)
         {
             Interlocked.Increment(ref Posted);
+            Interlocked.Increment(ref outstanding);
             queue.Add((d, state));
         }
 
@@ -42,10 +44,9 @@ namespace Windows.UI.Xaml
             SetSynchronizationContext(this);
             foreach (var (d, state) in queue.GetConsumingEnumerable())
             {
-                running = true;
                 try { d(state); }
                 catch (Exception e) { Console.Error.WriteLine("Unhandled exception on the UI thread: " + e); }
-                running = false;
+                Interlocked.Decrement(ref outstanding);
             }
         }
 
@@ -55,7 +56,7 @@ namespace Windows.UI.Xaml
             for (int quiet = 0; quiet < 3; )
             {
                 Thread.Sleep(30);
-                quiet = queue.Count == 0 && !running ? quiet + 1 : 0;
+                quiet = Volatile.Read(ref outstanding) == 0 ? quiet + 1 : 0;
             }
         }
     }
@@ -63,6 +64,8 @@ namespace Windows.UI.Xaml
     internal static class Shell
     {
         internal static readonly UiLoop Loop = new UiLoop();
+        /// <summary>Work the app waits on from outside (device events, messages to the other process) not yet done.</summary>
+        internal static int Pending;
         /// <summary>Raised on the UI thread when the window is asked to close; returns what must finish first.</summary>
         internal static Func<WaitHandle> Closing;
         static readonly object output = new object();
@@ -73,6 +76,7 @@ namespace Windows.UI.Xaml
         public static void Run(Action launch)
         {
             Loop.Post(_ => launch(), null);
+            Windows.ApplicationModel.AppService.AppServiceHost.ListenForManifestServices();
             new Thread(ReadInput) { IsBackground = true, Name = "shell input" }.Start();
             new Thread(Repaint) { IsBackground = true, Name = "shell repaint" }.Start();
             Loop.Run();
@@ -109,21 +113,22 @@ namespace Windows.UI.Xaml
             while (true)
             {
                 Thread.Sleep(50);
-                if (Loop.Posted == seen) continue;
+                int posted = Loop.Posted;
+                if (posted == seen) continue;
                 Loop.WaitIdle();
                 Loop.Send(_ => PrintControls(false), null);
-                seen = Loop.Posted;
+                seen = posted + 1; // what was seen, and this Send; anything later is painted next time
             }
         }
 
         static T Find<T>(string name) where T : class =>
             page?.FindName(name) as T ?? throw new ArgumentException($"no {typeof(T).Name} named {name}");
 
-        /// <summary>Waits until the app is idle and no device event is left to handle.</summary>
+        /// <summary>Waits until the app is idle and no outside work is pending.</summary>
         static void Settle()
         {
             Loop.WaitIdle();
-            while (Windows.Devices.DeviceHub.Pending > 0) { Thread.Sleep(30); Loop.WaitIdle(); }
+            while (Pending > 0) { Thread.Sleep(30); Loop.WaitIdle(); }
         }
 
         static void ReadInput()

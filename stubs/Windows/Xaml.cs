@@ -30,6 +30,9 @@ namespace Windows.UI.Xaml
 
         protected virtual void OnLaunched(LaunchActivatedEventArgs args) { }
 
+        /// <summary>Raised on the UI thread for each connection to an app service the manifest declares.</summary>
+        protected internal virtual void OnBackgroundActivated(BackgroundActivatedEventArgs args) { }
+
         /// <summary>Builds the component's element tree from the XAML embedded in its assembly.</summary>
         public static void LoadComponent(object component, Uri resourceLocator) => XamlLoader.Load(component, resourceLocator);
     }
@@ -234,5 +237,20 @@ namespace Windows.ApplicationModel.Activation
     public class LaunchActivatedEventArgs
     {
         public string Arguments { get; } = "";
+    }
+
+    public sealed class BackgroundActivatedEventArgs
+    {
+        internal BackgroundActivatedEventArgs(object triggerDetails) { TaskInstance = new Windows.ApplicationModel.Background.BackgroundTaskInstance(triggerDetails); }
+        public Windows.ApplicationModel.Background.BackgroundTaskInstance TaskInstance { get; }
+    }
+}
+
+namespace Windows.ApplicationModel.Background
+{
+    public sealed class BackgroundTaskInstance
+    {
+        internal BackgroundTaskInstance(object triggerDetails) { TriggerDetails = triggerDetails; }
+        public object TriggerDetails { get; }
     }
 }

@@ -165,3 +165,43 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    using Microsoft.Data.Sqlite;
+
+    /// <summary>The book inventory as 004 creates it, made once and copied into each test's data folder.</summary>
+    static class Inventory
+    {
+        static readonly Lazy<string> template = new Lazy<string>(() =>
+        {
+            string home = Built.TempDir();
+            App.Run("004_BookInventory", "BookInventory", home, "close");
+            return Path.Combine(home, "Publishers", "Inventory", "bookInventory.db");
+        });
+
+        public static string NewHome()
+        {
+            string home = Built.TempDir();
+            Directory.CreateDirectory(Path.Combine(home, "Publishers", "Inventory"));
+            File.Copy(template.Value, Database(home));
+            return home;
+        }
+
+        static string Database(string home) => Path.Combine(home, "Publishers", "Inventory", "bookInventory.db");
+
+        public static long Qty(string home, string barcode) => (long)Execute(home, "SELECT Qty FROM bkInventory WHERE BarCode = @barcode", barcode);
+
+        public static void SetQty(string home, string barcode, int qty) => Execute(home, "UPDATE bkInventory SET Qty = @qty WHERE BarCode = @barcode", barcode, qty);
+
+        static object Execute(string home, string sql, string barcode, int qty = 0)
+        {
+            using var db = new SqliteConnection("Filename=" + Database(home) + ";Pooling=False");
+            db.Open();
+            using var command = new SqliteCommand(sql, db);
+            command.Parameters.AddWithValue("@barcode", barcode);
+            command.Parameters.AddWithValue("@qty", qty);
+            return command.ExecuteScalar();
+        }
+    }
+}

@@ -4,19 +4,12 @@ namespace Tests
 {
     public class InvScannerTests
     {
-        static string Inventory()
-        {
-            string home = Built.TempDir();
-            App.Run("004_BookInventory", "BookInventory", home, "close");
-            return home;
-        }
-
         static string Run(string home, params string[] input) => App.Run("007_InvScanner", "InvScanner", home, input);
 
         [Fact]
         public void Browse_ScanAndCount_ThenSavedScannerIsClaimedOnNextStart()
         {
-            string home = Inventory();
+            string home = Inventory.NewHome();
             string output = Run(home, "pick 1", "click btnRecordLeft", "click btnRecordRight", "click btnRecordRight",
                 "click btnRecordRight", "click btnRecordRight");
             Assert.Contains("txtBookTitle: Professionals Guide to POS for .NET", output);
@@ -35,7 +28,7 @@ namespace Tests
         [Fact]
         public void Decrement_StopsAtZero()
         {
-            string home = Inventory();
+            string home = Inventory.NewHome();
             var input = new System.Collections.Generic.List<string> { "pick 1", "click rbDecrement" };
             for (int i = 0; i < 6; i++) input.Add("scan 9780991188727");
             Assert.Equal("0", App.Last(Run(home, input.ToArray()), "txtQTY"));

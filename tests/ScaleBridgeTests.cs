@@ -10,7 +10,7 @@ namespace Tests
     public class ScaleBridgeTests
     {
         /// <summary>A POS configuration naming the scale at this port, as 010's shipped one does.</summary>
-        static string Configuration(string port)
+        internal static string Configuration(string port)
         {
             string file = Path.Combine(Built.TempDir(), "PosConfiguration.xml");
             File.WriteAllText(file, File.ReadAllText(Path.Combine(Built.Root, "010_POSScaleService/src/PosConfiguration.xml")).Replace("/tmp/scale", port));

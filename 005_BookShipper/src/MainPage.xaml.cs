@@ -13,7 +13,6 @@ using Windows.Foundation.Collections;
 using Windows.Storage;
 using Windows.UI.Core;
 using Windows.UI.Core.Preview;
-using Windows.UI.Popups;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 
@@ -269,16 +268,16 @@ namespace BookShipper
                                                             // The Price column holds the line total, not the
                                                             // unit price, so each scan adds one unit price to
                                                             // it. For example, a unit price of 12.50 with a line
-                                                            // already at 12.50 becomes 25 once Qty reaches 2.
+                                                            // already at 12.50 becomes 25.00 once Qty reaches 2.
                                                             float totalPrice = float.Parse(row["Price"].ToString()) + float.Parse(row3);
 
                                                             //Update table
                                                             row["Qty"] = qty.ToString();
-                                                            row["Price"] = totalPrice.ToString();
+                                                            row["Price"] = totalPrice.ToString("0.00");
 
                                                             //Update sales subtotal
                                                             float saleSubtotal = float.Parse(txtSaleTotal.Text.ToString()) + float.Parse(row3);
-                                                            txtSaleTotal.Text = saleSubtotal.ToString();
+                                                            txtSaleTotal.Text = saleSubtotal.ToString("0.00");
 
                                                             updateTable = true;
                                                             break;
@@ -309,7 +308,7 @@ namespace BookShipper
 
                                                         //Update sales subtotal
                                                         float totalValue = float.Parse(txtSaleTotal.Text.ToString()) + float.Parse(row3);
-                                                        txtSaleTotal.Text = totalValue.ToString();
+                                                        txtSaleTotal.Text = totalValue.ToString("0.00");
                                                     }
                                                     else
                                                     {
@@ -345,11 +344,11 @@ namespace BookShipper
 
                                                             //Update table
                                                             row["Qty"] = qty.ToString();
-                                                            row["Price"] = totalPrice.ToString();
+                                                            row["Price"] = totalPrice.ToString("0.00");
 
                                                             //Update sales subtotal
                                                             float saleSubtotal = float.Parse(txtSaleTotal.Text.ToString()) - float.Parse(row3);
-                                                            txtSaleTotal.Text = saleSubtotal.ToString();
+                                                            txtSaleTotal.Text = saleSubtotal.ToString("0.00");
 
                                                             //Remove empty rows
                                                             if (qty == 0)

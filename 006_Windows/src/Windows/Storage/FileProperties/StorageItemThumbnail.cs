@@ -4,7 +4,6 @@ using System.Runtime;
 using global::System;
 using global::System.Runtime.CompilerServices;
 using global::__Interop;
-using global::Internal.Runtime.CompilerServices;
 
 #pragma warning disable 169 // "Field is never used" - for eg. m_flags in small structs.
 #pragma warning disable 219 // "Variable is assigned but its value is never used"

@@ -1,8 +1,8 @@
 namespace System
 {
     /// <summary>
-    /// Binds IClosable (IDisposable) to managed code: Stubs forward each member to its native vtable slot, which
-    /// follows the native interface order from slot 6 and must not be renumbered.
+    /// Binds IClosable (IDisposable) to managed code: Stubs forward each member to its native
+    /// vtable slot. The slots follow the native interface order from 6 and must not be renumbered.
     /// </summary>
     public static class IDisposable__Impl
     {

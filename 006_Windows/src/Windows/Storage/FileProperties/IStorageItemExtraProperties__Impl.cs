@@ -1,8 +1,8 @@
 namespace Windows.Storage.FileProperties
 {
     /// <summary>
-    /// Binds IStorageItemExtraProperties to managed code: Stubs forward each member to its native vtable slot, which
-    /// follows the native interface order from slot 6 and must not be renumbered.
+    /// Binds IStorageItemExtraProperties to managed code: Stubs forward each member to its native
+    /// vtable slot. The slots follow the native interface order from 6 and must not be renumbered.
     /// </summary>
     public static class IStorageItemExtraProperties__Impl
     {

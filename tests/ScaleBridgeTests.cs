@@ -98,7 +98,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Service_AnswersUnknownRequestWithNothing_AndEndsOnEndProcess()
+        public async System.Threading.Tasks.Task Service_AnswersUnknownRequestWithNothing_AndEndsOnEndProcess()
         {
             string home = Built.TempDir(), family = "ServiceTest_" + Path.GetFileName(home);
             AppServiceConnection connection = null;
@@ -116,10 +116,10 @@ namespace Tests
             try
             {
                 Assert.True(connected.Wait(30000));
-                var answer = connection.SendMessageAsync(new ValueSet { { "request", "weighTwice" } }).AsTask().Result;
+                var answer = await connection.SendMessageAsync(new ValueSet { { "request", "weighTwice" } });
                 Assert.Equal(AppServiceResponseStatus.Success, answer.Status);
                 Assert.Empty(answer.Message);
-                answer = connection.SendMessageAsync(new ValueSet { { "request", "endProcess" } }).AsTask().Result;
+                answer = await connection.SendMessageAsync(new ValueSet { { "request", "endProcess" } });
                 Assert.Equal("processEnded", answer.Message["response"]);
                 Assert.True(service.WaitForExit(5000));
             }

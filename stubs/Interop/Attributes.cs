@@ -63,25 +63,11 @@ namespace System.Runtime.InteropServices
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class NativeCallableAttribute : Attribute { }
 
-    /// <summary>The IUnknown slots of every vtable.</summary>
-    public static class __vtable_IUnknown
-    {
-        public static int QueryInterface(IntPtr pComThis, ref Guid iid, out IntPtr ppvObject) { ppvObject = IntPtr.Zero; return unchecked((int)0x80004002); }
-        public static int AddRef(IntPtr pComThis) => 1;
-        public static int Release(IntPtr pComThis) => 1;
-    }
+    /// <summary>The IUnknown slots of every vtable, which the glue's fixups name.</summary>
+    public static class __vtable_IUnknown { }
 
-    /// <summary>The IInspectable slots of every Windows Runtime vtable.</summary>
-    public static class __vtable_IInspectable
-    {
-        public static int GetIIDs(IntPtr pComThis, out int iidCount, out IntPtr iids) { iidCount = 0; iids = IntPtr.Zero; return 0; }
-        public static int GetRuntimeClassName(IntPtr pComThis, out HSTRING className)
-        {
-            className = McgMarshal.StringToHStringForField(McgMarshal.ThisPointerToTargetObject(pComThis)?.GetType().FullName);
-            return 0;
-        }
-        public static int GetTrustLevel(IntPtr pComThis, out int trustLevel) { trustLevel = 0; return 0; }
-    }
+    /// <summary>The IInspectable slots of every Windows Runtime vtable, which the glue's fixups name.</summary>
+    public static class __vtable_IInspectable { }
 }
 
 namespace System.Diagnostics

@@ -10,15 +10,8 @@ namespace Microsoft.PointOfService
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceObjectAttribute : Attribute
     {
-        public ServiceObjectAttribute(DeviceType type, string name, string description, int versionMajor, int versionMinor)
-        {
-            Type = type; Name = name; Description = description; VersionMajor = versionMajor; VersionMinor = versionMinor;
-        }
-        public DeviceType Type { get; }
+        public ServiceObjectAttribute(DeviceType type, string name, string description, int versionMajor, int versionMinor) { Name = name; }
         public string Name { get; }
-        public string Description { get; }
-        public int VersionMajor { get; }
-        public int VersionMinor { get; }
     }
 
     public class DataEventArgs : EventArgs { public int Status { get; set; } }

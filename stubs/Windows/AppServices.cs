@@ -95,7 +95,6 @@ namespace Windows.ApplicationModel.AppService
     {
         internal AppServiceTriggerDetails(AppServiceConnection connection) { AppServiceConnection = connection; }
         public AppServiceConnection AppServiceConnection { get; }
-        public string Name => AppServiceConnection.AppServiceName;
     }
 
     public sealed class AppServiceResponse

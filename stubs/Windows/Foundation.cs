@@ -35,14 +35,8 @@ namespace Windows.Foundation
         void GetResults();
     }
 
-    public struct Rect
-    {
-        public Rect(double x, double y, double width, double height) { X = x; Y = y; Width = width; Height = height; }
-        public double X { get; set; }
-        public double Y { get; set; }
-        public double Width { get; set; }
-        public double Height { get; set; }
-    }
+    /// <summary>The selection area a picker is placed against; the shell's picker has no place on screen.</summary>
+    public struct Rect { }
 
     /// <summary>
     /// An operation of the stand-in: completed at once when its work is immediate, else when

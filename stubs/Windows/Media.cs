@@ -16,11 +16,7 @@ namespace Windows.Media.Capture
         public StreamingCaptureMode StreamingCaptureMode { get; set; }
     }
 
-    public sealed class MediaCaptureFailedEventArgs
-    {
-        public string Message { get; internal set; }
-        public uint Code { get; internal set; }
-    }
+    public sealed class MediaCaptureFailedEventArgs { }
 
     public delegate void MediaCaptureFailedEventHandler(MediaCapture sender, MediaCaptureFailedEventArgs errorEventArgs);
 

@@ -10,7 +10,7 @@ using Windows.Foundation;
 
 namespace Windows.Storage
 {
-    public enum CreationCollisionOption { GenerateUniqueName = 0, ReplaceExisting = 1, FailIfExists = 2, OpenIfExists = 3 }
+    public enum CreationCollisionOption { ReplaceExisting = 1 }
 
     public sealed class ApplicationData
     {
@@ -74,17 +74,11 @@ namespace Windows.Storage
     {
         internal StorageFolder(string path) { Path = path; }
         public string Path { get; }
-        public string Name => global::System.IO.Path.GetFileName(Path);
-
+        /// <summary>Creates the file, emptying one that exists (ReplaceExisting).</summary>
         public IAsyncOperation<StorageFile> CreateFileAsync(string desiredName, CreationCollisionOption options) =>
             AsyncOperation<StorageFile>.Run(() =>
             {
                 string path = global::System.IO.Path.Combine(Path, desiredName);
-                if (File.Exists(path))
-                {
-                    if (options == CreationCollisionOption.FailIfExists) throw new IOException("The file exists: " + path);
-                    if (options == CreationCollisionOption.OpenIfExists) return new StorageFile(path);
-                }
                 File.Create(path).Dispose();
                 return new StorageFile(path);
             });
@@ -94,6 +88,5 @@ namespace Windows.Storage
     {
         internal StorageFile(string path) { Path = path; }
         public string Path { get; }
-        public string Name => global::System.IO.Path.GetFileName(Path);
     }
 }

@@ -13,26 +13,19 @@ namespace Windows.Storage.Streams
         uint Length { get; set; }
     }
 
-    public enum UnicodeEncoding { Utf8 = 0, Utf16LE = 1, Utf16BE = 2 }
-
     public sealed class DataReader
     {
         readonly byte[] bytes;
         int position;
         DataReader(byte[] bytes) { this.bytes = bytes; }
 
-        public UnicodeEncoding UnicodeEncoding { get; set; } = UnicodeEncoding.Utf8;
-
         public static DataReader FromBuffer(IBuffer buffer) => new DataReader(buffer.ToArray());
 
-        /// <summary>Reads a string of that many code units (bytes in UTF-8) from the current place.</summary>
+        /// <summary>Reads a UTF-8 string of that many bytes from the current place.</summary>
         public string ReadString(uint codeUnitCount)
         {
-            int bytesWanted = UnicodeEncoding == UnicodeEncoding.Utf8 ? (int)codeUnitCount : (int)codeUnitCount * 2;
-            Encoding encoding = UnicodeEncoding == UnicodeEncoding.Utf8 ? Encoding.UTF8
-                : UnicodeEncoding == UnicodeEncoding.Utf16LE ? Encoding.Unicode : Encoding.BigEndianUnicode;
-            string text = encoding.GetString(bytes, position, bytesWanted);
-            position += bytesWanted;
+            string text = Encoding.UTF8.GetString(bytes, position, (int)codeUnitCount);
+            position += (int)codeUnitCount;
             return text;
         }
     }
@@ -60,14 +53,12 @@ namespace System.Runtime.InteropServices.WindowsRuntime
 
 namespace Windows.Security.Cryptography
 {
-    public enum BinaryStringEncoding { Utf8 = 0, Utf16LE = 1, Utf16BE = 2 }
+    public enum BinaryStringEncoding { Utf8 = 0 }
 
     public static class CryptographicBuffer
     {
         public static string EncodeToHexString(IBuffer buffer) => Convert.ToHexString(buffer.ToArray()).ToLowerInvariant();
 
-        public static string ConvertBinaryToString(BinaryStringEncoding encoding, IBuffer buffer) =>
-            (encoding == BinaryStringEncoding.Utf8 ? Encoding.UTF8 : encoding == BinaryStringEncoding.Utf16LE ? Encoding.Unicode : Encoding.BigEndianUnicode)
-                .GetString(buffer.ToArray());
+        public static string ConvertBinaryToString(BinaryStringEncoding encoding, IBuffer buffer) => Encoding.UTF8.GetString(buffer.ToArray());
     }
 }

@@ -234,10 +234,7 @@ namespace Microsoft.Toolkit.Uwp.UI.Controls
 
 namespace Windows.ApplicationModel.Activation
 {
-    public class LaunchActivatedEventArgs
-    {
-        public string Arguments { get; } = "";
-    }
+    public class LaunchActivatedEventArgs { }
 
     public sealed class BackgroundActivatedEventArgs
     {

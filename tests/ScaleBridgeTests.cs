@@ -50,6 +50,17 @@ namespace Tests
         }
 
         [Fact]
+        public void SecondStart_ClaimsTheSameScaleAgain()
+        {
+            using var scale = new ScaleStandIn("2.50");
+            using (var first = Start(scale.PortPath)) first.Close();
+            scale.Load("1.25");
+            using var app = Start(scale.PortPath);
+            Click(app, "btnGetWeight", "txtStatus: Weight Read OK");
+            Assert.Equal("1.25", App.Last(app.Output, "txtbWeight"));
+        }
+
+        [Fact]
         public void ZeroScale_ThenWeightReadsZero()
         {
             using var scale = new ScaleStandIn("2.50");

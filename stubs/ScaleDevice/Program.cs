@@ -4,6 +4,9 @@
 //   W<CR> -> STX weight(6 chars, e.g. 002.50) ETX, or STX S10 ETX while in motion
 //   S<CR> -> STX S00 ETX stable, S10 in motion, S20 stable at zero
 //   Z<CR> -> zeroes the scale, no reply
+// A pseudo-terminal cannot hold the port's 7 data bits and parity, so a port opened on a line that
+// still has the last session's settings finds nothing to change and refuses them; each time a port
+// session closes, the stand-in puts its line back to its own settings, so ports open again and again.
 using System;
 using System.Globalization;
 using System.IO;
@@ -25,8 +28,11 @@ namespace ScaleDevice
         [DllImport("libc")] static extern unsafe int tcgetattr(int fd, byte* termios);
         [DllImport("libc")] static extern unsafe void cfmakeraw(byte* termios);
         [DllImport("libc")] static extern unsafe int tcsetattr(int fd, int action, byte* termios);
+        [DllImport("libc", SetLastError = true)] static extern int inotify_init();
+        [DllImport("libc", SetLastError = true)] static extern int inotify_add_watch(int fd, string path, uint mask);
 
         const int O_RDWR = 2, O_NOCTTY = 0x100;
+        const uint IN_CLOSE_WRITE = 0x08, IN_CLOSE_NOWRITE = 0x10;
         const char STX = (char)2, ETX = (char)3;
 
         static readonly object sync = new object();
@@ -53,6 +59,10 @@ namespace ScaleDevice
             Console.WriteLine($"scale on {link} ({slaveName})");
 
             new Thread(ReadLoad) { IsBackground = true }.Start();
+            int watch = inotify_init();
+            inotify_add_watch(watch, slaveName, IN_CLOSE_WRITE | IN_CLOSE_NOWRITE);
+            byte[] idle = new Span<byte>(tio, 256).ToArray();
+            new Thread(() => RestoreLine(watch, slave, idle)) { IsBackground = true }.Start();
 
             var command = new StringBuilder();
             byte* buf = stackalloc byte[64];
@@ -93,6 +103,14 @@ namespace ScaleDevice
                         return null;
                 }
             }
+        }
+
+        // Waits for port sessions to close and sets the line back to the stand-in's own settings.
+        static unsafe void RestoreLine(int watch, int slave, byte[] idle)
+        {
+            byte* events = stackalloc byte[1024];
+            while (read(watch, events, 1024) > 0)
+                fixed (byte* t = idle) tcsetattr(slave, 0, t);
         }
 
         static void ReadLoad()

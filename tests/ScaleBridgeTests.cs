@@ -40,20 +40,15 @@ namespace Tests
         }
 
         [Fact]
-        public void GetWeight_ShowsTheScalesWeight()
+        public void GetWeight_ShowsTheScalesWeight_AlsoAfterASecondStart()
         {
             using var scale = new ScaleStandIn("2.50");
-            using var app = Start(scale.PortPath);
-            Click(app, "btnGetWeight", "txtStatus: Weight Read OK");
-            Assert.Equal("2.50", App.Last(app.Output, "txtbWeight"));
-            Assert.Equal("Weight Read OK", App.Last(app.Output, "txtStatus"));
-        }
-
-        [Fact]
-        public void SecondStart_ClaimsTheSameScaleAgain()
-        {
-            using var scale = new ScaleStandIn("2.50");
-            using (var first = Start(scale.PortPath)) first.Close();
+            using (var first = Start(scale.PortPath))
+            {
+                Click(first, "btnGetWeight", "txtStatus: Weight Read OK");
+                Assert.Equal("2.50", App.Last(first.Output, "txtbWeight"));
+                first.Close();
+            }
             scale.Load("1.25");
             using var app = Start(scale.PortPath);
             Click(app, "btnGetWeight", "txtStatus: Weight Read OK");

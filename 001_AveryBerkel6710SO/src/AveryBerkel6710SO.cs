@@ -321,7 +321,7 @@ namespace AveryBerkel6710SO
 
         public override void Close()
         {
-            throw new NotImplementedException();
+            sPort.Close();
         }
 
 
@@ -356,6 +356,8 @@ namespace AveryBerkel6710SO
             // set before Open. DevicePath replaces the COM1 default given in the field
             // initializer.
             sPort.PortName = DevicePath;
+            // A scale that does not answer ends a read after a second instead of blocking it.
+            sPort.ReadTimeout = 1000;
             sPort.Open();
             
         }
@@ -405,10 +407,10 @@ namespace AveryBerkel6710SO
             }
             else
             {
-                // The six characters after STX are parsed as a decimal using the current culture.
-                // If they are not numeric, decimal.Parse throws a FormatException, and nothing
-                // here catches it.
-                r = decimal.Parse(res[1].ToString() + res[2].ToString() + res[3].ToString() + res[4].ToString() + res[5].ToString() + res[6].ToString());
+                // The six characters after the status and its separator are parsed as a decimal
+                // using the current culture. If they are not numeric, decimal.Parse throws a
+                // FormatException, and nothing here catches it.
+                r = decimal.Parse(res[5].ToString() + res[6].ToString() + res[7].ToString() + res[8].ToString() + res[9].ToString() + res[10].ToString());
                 return r;
             }
         }

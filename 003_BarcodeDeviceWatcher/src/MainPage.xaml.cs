@@ -89,6 +89,10 @@ namespace Barcode_DeviceWatcher
 
                 txtStatus.Text = tappedItem.SelectedItem.ToString();
 
+                // A scanner claimed by an earlier tap is released and its status handler detached
+                // first, so only the scanner tapped now stays claimed.
+                claimedScanner?.Dispose();
+                if (scanner != null) scanner.StatusUpdated -= Scanner_StatusUpdated;
                 // This lookup relies on that pairing: SelectedIndex in lstDevice picks the
                 // matching device ID.
                 scanner = await BarcodeScanner.FromIdAsync((string)myDeviceIDs[tappedItem.SelectedIndex]);

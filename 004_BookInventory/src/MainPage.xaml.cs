@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using Windows.Storage;
 using Microsoft.Data.Sqlite;
 
@@ -20,14 +21,13 @@ namespace BookInventory
         public MainPage()
         {
             InitializeComponent();
-            // CreateDatabase is async void, so the constructor does not wait for it; FillDataGrid
-            // starts once the first await yields, which may be before the file or its rows exist.
-            CreateDatabase();
-            FillDataGrid();
+            // FillDataGrid runs on the UI thread once CreateDatabase has finished, so the file and
+            // its rows exist when the grid is filled.
+            CreateDatabase().ContinueWith(created => FillDataGrid(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         // Create a sample database file with accompanying table and four rows
-        public static async void CreateDatabase()
+        public static async Task CreateDatabase()
         {
             try
             {

@@ -42,26 +42,32 @@ namespace InvScanner
             //Fill data after application is completed
             StorageFolder localFolder = Windows.Storage.ApplicationData.Current.GetPublisherCacheFolder("Inventory");
             string file = Path.Combine(localFolder.Path, "bookInventory.db");
-            using (SqliteConnection dbConnection = new SqliteConnection("Filename=" + file))
+            // Before the inventory exists (004 not run yet) or without Item 1 the page starts
+            // with empty fields instead of failing.
+            try
             {
-                dbConnection.Open();
-
-                if (dbConnection.State == System.Data.ConnectionState.Open)
+                using (SqliteConnection dbConnection = new SqliteConnection("Filename=" + file))
                 {
-                    // Startup always shows Item 1, which matches recordIndex's initial value.
-                    using (SqliteCommand checkData = new SqliteCommand("SELECT* FROM bkInventory WHERE Item = 1", dbConnection))
-                    using (SqliteDataReader reader = checkData.ExecuteReader())
-                    {
-                        reader.Read();
-                        txtBookTitle.Text = reader["BookTitle"].ToString();
-                        txtBarCode.Text = reader["BarCode"].ToString();
-                        txtPrice.Text = reader["Price"].ToString();
-                        txtQTY.Text = reader["Qty"].ToString();
-                    }
+                    dbConnection.Open();
 
+                    if (dbConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        // Startup always shows Item 1, which matches recordIndex's initial value.
+                        using (SqliteCommand checkData = new SqliteCommand("SELECT* FROM bkInventory WHERE Item = 1", dbConnection))
+                        using (SqliteDataReader reader = checkData.ExecuteReader())
+                        {
+                            reader.Read();
+                            txtBookTitle.Text = reader["BookTitle"].ToString();
+                            txtBarCode.Text = reader["BarCode"].ToString();
+                            txtPrice.Text = reader["Price"].ToString();
+                            txtQTY.Text = reader["Qty"].ToString();
+                        }
+
+                    }
+                    dbConnection.Close();
                 }
-                dbConnection.Close();
             }
+            catch (Exception ex) { Debug.WriteLine("Exception: " + ex.ToString()); }
         }
 
         private void btnRecordLeft_Click(object sender, RoutedEventArgs e)
@@ -145,9 +151,9 @@ namespace InvScanner
             try
             {
                 this.scanner = await BarcodeScanner.FromIdAsync(deviceInformation.Id);
-                // The chosen id is stored only after FromIdAsync succeeds, so later launches skip
-                // the picker.
-                localSettings.Values["deviceID"] = deviceInformation.Id;
+                // The chosen id is stored only after FromIdAsync gives a scanner, so later launches
+                // skip the picker.
+                if (this.scanner != null) localSettings.Values["deviceID"] = deviceInformation.Id;
 
             }
             catch (NullReferenceException ex) { Debug.WriteLine("Error getting device: " + ex.ToString()); }
@@ -327,6 +333,9 @@ namespace InvScanner
         {
             //use this method to Clear out local memory to select new barcode scanner
             localSettings.Values["deviceID"] = null;
+            // The scanner claimed so far is released first, so a scan reaches only the new one.
+            claimedScanner?.Dispose();
+            if (scanner != null) scanner.StatusUpdated -= Scanner_StatusUpdated;
             POSsetup();
         }
     }

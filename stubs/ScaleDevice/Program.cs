@@ -1,7 +1,7 @@
 // Stand-in for the Avery Berkel 6710 scale, a device: it answers the scale's serial commands on a
 // pseudo-terminal that PATH links to. Standard input lines set the load: a number is a stable
 // weight in pounds, "motion" puts the load in motion.
-//   W<CR> -> STX weight(6 chars, e.g. 002.50) ETX, or STX S10 ETX while in motion
+//   W<CR> -> STX status(S00, or S20 at zero) ESC weight(6 chars, e.g. 002.50) ETX, or STX S10 ETX while in motion
 //   S<CR> -> STX S00 ETX stable, S10 in motion, S20 stable at zero
 //   Z<CR> -> zeroes the scale, no reply
 // A pseudo-terminal cannot hold the port's 7 data bits and parity, so a port opened on a line that
@@ -33,7 +33,7 @@ namespace ScaleDevice
 
         const int O_RDWR = 2, O_NOCTTY = 0x100;
         const uint IN_CLOSE_WRITE = 0x08, IN_CLOSE_NOWRITE = 0x10;
-        const char STX = (char)2, ETX = (char)3;
+        const char STX = (char)2, ETX = (char)3, ESC = (char)27;
 
         static readonly object sync = new object();
         static decimal weight = 0;
@@ -91,7 +91,7 @@ namespace ScaleDevice
                 {
                     case "W":
                         return motion ? STX + "S10" + ETX
-                            : STX + weight.ToString("000.00", CultureInfo.InvariantCulture) + ETX;
+                            : STX + (weight == 0 ? "S20" : "S00") + ESC + weight.ToString("000.00", CultureInfo.InvariantCulture) + ETX;
                     case "S":
                         return STX + (motion ? "S10" : weight == 0 ? "S20" : "S00") + ETX;
                     case "Z":

@@ -31,6 +31,7 @@ namespace Windows.Foundation
                         int __hr = global::__Interop.ComCallHelpers.Call(__this, typeof(global::Windows.Foundation.IAsyncOperation<global::Windows.Devices.PointOfService.ClaimedPosPrinter>).TypeHandle, 6, __retVal);
 
                         global::System.Diagnostics.DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                        if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     }
                 }
                 finally
@@ -55,6 +56,7 @@ namespace Windows.Foundation
                         int __hr = global::__Interop.ComCallHelpers.Call(__this, typeof(global::Windows.Foundation.IAsyncOperation<global::Windows.Devices.PointOfService.ClaimedPosPrinter>).TypeHandle, 7, (void*)&__retVal);
 
                         global::System.Diagnostics.DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                        if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     }
                     // The conversion must happen before the finally block releases the native
                     // reference. Otherwise it could be working from a pointer this method has

@@ -30,6 +30,7 @@ namespace Windows.Foundation
                         int __hr = global::__Interop.ComCallHelpers.Call(__this, typeof(global::Windows.Foundation.IAsyncOperation<global::Windows.Devices.PointOfService.PosPrinter>).TypeHandle, 6, __retVal);
 
                         global::System.Diagnostics.DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                        if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     }
                 }
                 finally
@@ -53,6 +54,7 @@ namespace Windows.Foundation
                         int __hr = global::__Interop.ComCallHelpers.Call(__this, typeof(global::Windows.Foundation.IAsyncOperation<global::Windows.Devices.PointOfService.PosPrinter>).TypeHandle, 7, (void*)&__retVal);
 
                         global::System.Diagnostics.DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                        if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     }
                     // The delegate is built while the native reference is still held. The finally
                     // block drops that reference only afterwards.

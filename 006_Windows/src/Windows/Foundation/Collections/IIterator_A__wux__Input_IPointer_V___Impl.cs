@@ -70,10 +70,11 @@ namespace Windows.Foundation.Collections
                     }
                     // Call the native method
                     uint __retval;
-                    // The HRESULT is stored but never checked here. The reported count is taken
-                    // from __retval either way.
+                    // A failure HRESULT is thrown as its exception; otherwise the reported count
+                    // is taken from __retval.
                     int __hr = __Interop.ComCallHelpers.Call(__this, typeof(Windows.Foundation.Collections.IIterator<Windows.UI.Xaml.Input.IPointer>).TypeHandle, 9, __itemsIn_length, (void*)__retval_native, (void*)&__retval);
                     DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                    if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     // Marshal the returned native value
                     uint retVal = (uint)(__retval);
                     if (items != null)

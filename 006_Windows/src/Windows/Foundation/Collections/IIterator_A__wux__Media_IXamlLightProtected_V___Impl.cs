@@ -66,10 +66,11 @@ namespace Windows.Foundation.Collections
                     }
                     // Call the native method
                     uint __retval;
-                    // The HRESULT in __hr is not inspected here. The outcome is read from the
-                    // count the call writes to __retval.
+                    // A failure HRESULT in __hr is thrown as its exception; otherwise the outcome
+                    // is read from the count the call writes to __retval.
                     int __hr = __Interop.ComCallHelpers.Call(__this, typeof(Windows.Foundation.Collections.IIterator<Windows.UI.Xaml.Media.IXamlLightProtected>).TypeHandle, 9, __itemsIn_length, (void*)__retval_native, (void*)&__retval);
                     DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                    if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     // Marshal the returned native value
                     uint retVal = (uint)(__retval);
                     if (items != null)

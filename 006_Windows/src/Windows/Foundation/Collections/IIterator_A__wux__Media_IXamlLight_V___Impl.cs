@@ -66,10 +66,10 @@ namespace Windows.Foundation.Collections
                     }
                     // Call the native method
                     uint __retval;
-                    // Slot 9 is GetMany. The call result is kept in __hr but not acted on in this
-                    // method.
+                    // Slot 9 is GetMany. A failure result in __hr is thrown as its exception.
                     int __hr = __Interop.ComCallHelpers.Call(__this, typeof(Windows.Foundation.Collections.IIterator<Windows.UI.Xaml.Media.IXamlLight>).TypeHandle, 9, __itemsIn_length, (void*)__retval_native, (void*)&__retval);
                     DebugAnnotations.PreviousCallContainsDebuggerStepInCode();
+                    if (__hr < 0) throw global::System.Runtime.InteropServices.Marshal.GetExceptionForHR(__hr);
                     // Marshal the returned native value
                     uint retVal = (uint)(__retval);
                     if (items != null)

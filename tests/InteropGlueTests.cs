@@ -68,12 +68,46 @@ namespace Tests
         }
 
         [Fact]
-        public void FailedNativeCall_ComesBackAsTheExceptionForItsHResult()
+        public void FailedNativeCalls_ComeBackAsTheExceptionsForTheirHResults()
         {
             var failing = new AsyncOperation<PosPrinter>();
             failing.Fail(new UnauthorizedAccessException());
             var error = Assert.Throws<UnauthorizedAccessException>(() => PrinterOperation.Stubs.GetResults(Wrap<__ComObject>(failing)));
             Assert.Equal(unchecked((int)0x80070005), error.HResult);
+
+            var closed = Wrap<__ComObject>(new ClosedOperation<PosPrinter>());
+            Assert.Throws<InvalidOperationException>(() => PrinterOperation.Stubs.put_Completed(closed, (op, status) => { }));
+            Assert.Throws<InvalidOperationException>(() => PrinterOperation.Stubs.get_Completed(closed));
+            var closedClaim = Wrap<__ComObject>(new ClosedOperation<ClaimedPosPrinter>());
+            Assert.Throws<InvalidOperationException>(() => ClaimOperation.Stubs.put_Completed(closedClaim, (op, status) => { }));
+            Assert.Throws<InvalidOperationException>(() => ClaimOperation.Stubs.get_Completed(closedClaim));
+
+            var pointers = new List<Windows.UI.Xaml.Input.IPointer> { new Pointer() };
+            var lights = new List<Windows.UI.Xaml.Media.IXamlLight> { new Light() };
+            var protectedLights = new List<Windows.UI.Xaml.Media.IXamlLightProtected> { new Light() };
+            var pointerIterator = Wrap<__ComObject>(new NativeIterator<Windows.UI.Xaml.Input.IPointer>(pointers));
+            var lightIterator = Wrap<__ComObject>(new NativeIterator<Windows.UI.Xaml.Media.IXamlLight>(lights));
+            var protectedIterator = Wrap<__ComObject>(new NativeIterator<Windows.UI.Xaml.Media.IXamlLightProtected>(protectedLights));
+            pointers.Add(new Pointer());
+            lights.Add(new Light());
+            protectedLights.Add(new Light());
+            Assert.Throws<InvalidOperationException>(() => IIterator_A__wux__Input_IPointer_V___Impl.Stubs.GetMany(pointerIterator, new Windows.UI.Xaml.Input.IPointer[2]));
+            Assert.Throws<InvalidOperationException>(() => IIterator_A__wux__Media_IXamlLight_V___Impl.Stubs.GetMany(lightIterator, new Windows.UI.Xaml.Media.IXamlLight[2]));
+            Assert.Throws<InvalidOperationException>(() => IIterator_A__wux__Media_IXamlLightProtected_V___Impl.Stubs.GetMany(protectedIterator, new Windows.UI.Xaml.Media.IXamlLightProtected[2]));
+        }
+
+        /// <summary>A native operation after Close: every member fails, as a closed one's do.</summary>
+        sealed class ClosedOperation<T> : IAsyncOperation<T>
+        {
+            static Exception Closed => new InvalidOperationException("The operation is closed.");
+            public uint Id => throw Closed;
+            public AsyncStatus Status => throw Closed;
+            public Exception ErrorCode => throw Closed;
+            public void Cancel() => throw Closed;
+            public void Close() => throw Closed;
+            public void put_Completed(AsyncOperationCompletedHandler<T> handler) => throw Closed;
+            public AsyncOperationCompletedHandler<T> Completed => throw Closed;
+            public T GetResults() => throw Closed;
         }
 
         sealed class Pointer : Windows.UI.Xaml.Input.IPointer { }
@@ -83,13 +117,15 @@ namespace Tests
         sealed class NativeIterator<T> : IIterator<T>
         {
             readonly IList<T> items;
+            readonly int count;
             int at;
-            public NativeIterator(IList<T> items) { this.items = items; }
+            public NativeIterator(IList<T> items) { this.items = items; count = items.Count; }
             public T Current => HasCurrent ? items[at] : throw new InvalidOperationException();
             public bool HasCurrent => at < items.Count;
             public bool MoveNext() => ++at < items.Count;
             public uint GetMany(T[] buffer)
             {
+                if (items.Count != count) throw new InvalidOperationException("The collection changed.");
                 uint n = 0;
                 for (; n < buffer.Length && at < items.Count; n++, at++) buffer[n] = items[at];
                 return n;

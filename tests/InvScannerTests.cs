@@ -20,9 +20,16 @@ namespace Tests
             Assert.Equal("Starter Guide for Windows 10 Enterprise", App.Last(output, "txtBookTitle"));
             Assert.Equal("6", App.Last(output, "txtQTY"));
 
-            output = Run(home, "click btnRecordRight", "click btnShowPicker", "pick 1", "click rbDecrement", "scan 9780991188727");
+            output = Run(home, "click btnRecordRight", "attach scanner Handheld", "click btnShowPicker", "pick 3", "click rbDecrement", "scan 9780991188727");
             Assert.Contains("picker:", output);
             Assert.Equal("5", App.Last(output, "txtQTY"));
+        }
+
+        [Fact]
+        public void StartBeforeTheInventoryExists_ShowsThePageWithEmptyFields()
+        {
+            string output = Run(Built.TempDir(), "pick 1");
+            Assert.Equal("", App.Last(output, "txtBookTitle"));
         }
 
         [Fact]

@@ -23,6 +23,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Close_LetsThePortOpenAgain()
+        {
+            using var scale = new ScaleStandIn("2.50");
+            Open(scale).Close();
+            Assert.Equal(2.50m, Open(scale).ReadWeight(1000));
+        }
+
+        [Fact]
+        public void ReadWeight_AndCheckHealth_GiveUpOnAPortNoScaleAnswers()
+        {
+            var so = new AveryBerkel6710SO.AveryBerkel6710SO { DevicePath = "/dev/ptmx" };
+            so.Open();
+            var read = System.Threading.Tasks.Task.Run(() => (so.ReadWeight(1000), so.CheckHealth(HealthCheckLevel.Internal)));
+            Assert.True(read.Wait(15000));
+            Assert.Equal((-1m, "15"), read.Result);
+        }
+
+        [Fact]
         public void CheckHealth_ReportsStableMotionAndZero()
         {
             using var scale = new ScaleStandIn("2.50");

@@ -34,10 +34,10 @@ namespace Tests
         }
 
         [Fact]
-        public void BarcodeWatcher_ListsScanners_TapClaims_ScansAndStatusAdded_DetachRemovesRow()
+        public void BarcodeWatcher_ListsScanners_TapClaimsOnlyTheTappedOne_ScansAndStatusAdded_DetachRemovesRow()
         {
             string output = App.Run("003_BarcodeDeviceWatcher", "Barcode_DeviceWatcher", Built.TempDir(),
-                "attach scanner Handheld Scanner", "detach camera-scanner-1", "tap lstDevice 1",
+                "attach scanner Handheld Scanner", "detach camera-scanner-1", "tap lstDevice 0", "tap lstDevice 1",
                 "scan ABC", "status scanner-2 Online 3", "contend scanner-2");
             Assert.Equal(new[] { "0: Barcode Scanner", "1: Handheld Scanner" }, App.Rows(output, "lstDevice"));
             Assert.Contains("txtStatus: Scanner Device selected: scanner-2 Claimed", output);

@@ -23,11 +23,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Close_LetsThePortOpenAgain()
+        public void Close_ClosesThePort()
         {
             using var scale = new ScaleStandIn("2.50");
-            Open(scale).Close();
-            Assert.Equal(2.50m, Open(scale).ReadWeight(1000));
+            var so = Open(scale);
+            so.Close();
+            Assert.Throws<System.InvalidOperationException>(() => so.ReadWeight(1000));
         }
 
         [Fact]

@@ -26,7 +26,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BarcodePicker_SecondClaimOfRetainedScanner_FailsAndFirstClaimKeepsScanning()
+        public void BarcodePicker_PickAgain_KeepsOneClaimScanning()
         {
             string output = Run002("pick 1", "click btnShowPicker", "pick 1", "scan 42");
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "Scanner Device Found: scanner-1 Claimed"));

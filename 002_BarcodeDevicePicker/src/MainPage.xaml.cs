@@ -169,7 +169,10 @@ namespace Barcode_DevicePicker
 
         private void btnShowPicker_Click(object sender, RoutedEventArgs e)
         {
-            // Each click runs the full pick, claim and enable sequence again.
+            // Each click releases the scanner claimed so far and runs the full pick, claim and
+            // enable sequence again.
+            claimedScanner?.Dispose();
+            if (scanner != null) scanner.StatusUpdated -= Scanner_StatusUpdated;
             POSsetup();
         }
     }

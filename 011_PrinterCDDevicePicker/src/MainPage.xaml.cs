@@ -150,6 +150,10 @@ namespace PrinterCD_DevicePicker
                     else
                     {
                         txtStatus.Text += " Printer is NOT claimed and enabled";
+                        myClaimedPrinter.Dispose();
+                        myClaimedPrinter = null;
+                        myPrinter.Dispose();
+                        myPrinter = null;
                     }
 
 
@@ -205,6 +209,10 @@ namespace PrinterCD_DevicePicker
                     else
                     {
                         txtStatus.Text += " Cash Drawer is NOT claimed and enabled";
+                        myClaimedCD.Dispose();
+                        myClaimedCD = null;
+                        myCashDrawer.Dispose();
+                        myCashDrawer = null;
                     }
 
 

@@ -87,6 +87,8 @@ namespace PrinterCD_DeviceWatcher
 
             // FromIdAsync can return null when the id no longer resolves to a usable drawer, which
             // the next check covers.
+            // A drawer claimed for an earlier Added event is released before the new one is claimed.
+            myClaimedCD?.Dispose();
             myCashDrawer = await CashDrawer.FromIdAsync(args.Id);
 
             if (myCashDrawer != null)
@@ -167,6 +169,8 @@ namespace PrinterCD_DeviceWatcher
 
             });
 
+            // A printer claimed for an earlier Added event is released before the new one is claimed.
+            myClaimedPrinter?.Dispose();
             myPrinter = await PosPrinter.FromIdAsync(args.Id);
 
             if (myPrinter != null)

@@ -48,8 +48,8 @@ namespace WebCAMScanner_DevicePicker
         }
 
         /// <summary>
-        /// Runs from the constructor and again on every button click; each run claims again and
-        /// adds the event handlers again.
+        /// Runs from the constructor and again on every button click, after the click has released
+        /// the earlier claim; each run claims again and adds the event handlers again.
         /// </summary>
         private async void POSSetup()
         {
@@ -130,6 +130,8 @@ namespace WebCAMScanner_DevicePicker
         }
         private async Task StartMediaCaptureASync(string videoDeviceId)
         {
+            // A capture started by an earlier setup is disposed first, so it lets the camera go.
+            this.mediaCapture?.Dispose();
             this.mediaCapture = new MediaCapture();
             this.mediaCapture.Failed += this.MediaCapture_Failed;
             var settings = new MediaCaptureInitializationSettings
@@ -175,16 +177,20 @@ namespace WebCAMScanner_DevicePicker
         }
 
         /// <summary>
-        /// Failed can be raised off the UI thread, yet this handler sets the text box directly.
+        /// Failed can be raised off the UI thread, so the text box is set through the dispatcher.
         /// </summary>
-        private  void MediaCapture_Failed(MediaCapture sender, MediaCaptureFailedEventArgs errorEventArgs)
+        private async void MediaCapture_Failed(MediaCapture sender, MediaCaptureFailedEventArgs errorEventArgs)
         {
-            this.txtStatus.Text = "Media capture failed.";
+            await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+            { this.txtStatus.Text = "Media capture failed."; });
 
         }
 
         private void btnShowPicker_Click(object sender, RoutedEventArgs e)
         {
+            // The scanner claimed so far is released before the next one is picked and claimed.
+            this.claimedScanner?.Dispose();
+            if (this.scanner != null) this.scanner.StatusUpdated -= Scanner_StatusUpdated;
             POSSetup();
         }
     }

@@ -28,8 +28,9 @@ namespace Tests
         [Fact]
         public void StartBeforeTheInventoryExists_ShowsThePageWithEmptyFields()
         {
-            string output = Run(Built.TempDir(), "pick 1");
+            string output = Run(Built.TempDir(), "pick 1", "click btnRecordRight");
             Assert.Equal("", App.Last(output, "txtBookTitle"));
+            Assert.DoesNotContain("no such table", output);
         }
 
         [Fact]

@@ -106,35 +106,40 @@ namespace InvScanner
             //advance to next record
             StorageFolder localFolder = Windows.Storage.ApplicationData.Current.GetPublisherCacheFolder("Inventory");
             string file = Path.Combine(localFolder.Path, "bookInventory.db");
-            using (SqliteConnection dbConnection = new SqliteConnection("Filename=" + file))
+            // Before the inventory exists (004 not run yet) a click leaves the fields as they are.
+            try
             {
-                dbConnection.Open();
-                if (dbConnection.State == System.Data.ConnectionState.Open)
+                using (SqliteConnection dbConnection = new SqliteConnection("Filename=" + file))
                 {
-                    using (SqliteCommand checkData2 = new SqliteCommand("SELECT COUNT(Item) FROM bkInventory", dbConnection))
+                    dbConnection.Open();
+                    if (dbConnection.State == System.Data.ConnectionState.Open)
                     {
-                        long recordCounts = (long)checkData2.ExecuteScalar();
-                        // COUNT is used as the highest Item. If Items have gaps, the last ones are
-                        // unreachable or a missing Item is requested.
-                        if (recordIndex != recordCounts)
+                        using (SqliteCommand checkData2 = new SqliteCommand("SELECT COUNT(Item) FROM bkInventory", dbConnection))
                         {
-                            recordIndex += 1;
-
-                            using (SqliteCommand checkData = new SqliteCommand("SELECT* FROM bkInventory WHERE Item = " + recordIndex.ToString(), dbConnection))
-                            using (SqliteDataReader reader = checkData.ExecuteReader())
+                            long recordCounts = (long)checkData2.ExecuteScalar();
+                            // COUNT is used as the highest Item. If Items have gaps, the last ones are
+                            // unreachable or a missing Item is requested.
+                            if (recordIndex != recordCounts)
                             {
-                                reader.Read();
-                                txtBookTitle.Text = reader["BookTitle"].ToString();
-                                txtBarCode.Text = reader["BarCode"].ToString();
-                                txtPrice.Text = reader["Price"].ToString();
-                                txtQTY.Text = reader["Qty"].ToString();
+                                recordIndex += 1;
+
+                                using (SqliteCommand checkData = new SqliteCommand("SELECT* FROM bkInventory WHERE Item = " + recordIndex.ToString(), dbConnection))
+                                using (SqliteDataReader reader = checkData.ExecuteReader())
+                                {
+                                    reader.Read();
+                                    txtBookTitle.Text = reader["BookTitle"].ToString();
+                                    txtBarCode.Text = reader["BarCode"].ToString();
+                                    txtPrice.Text = reader["Price"].ToString();
+                                    txtQTY.Text = reader["Qty"].ToString();
+                                }
                             }
                         }
-                    }
 
+                    }
+                    dbConnection.Close();
                 }
-                dbConnection.Close();
             }
+            catch (Exception ex) { Debug.WriteLine("Exception: " + ex.ToString()); }
         }
 
         private async Task<BarcodeScanner> GetBarcodeScanner()

@@ -47,7 +47,6 @@ namespace AveryBerkel6710SO
             }
             set
             {
-                bool device = DeviceEnabled;
             }
         }
 
@@ -270,33 +269,33 @@ namespace AveryBerkel6710SO
                 // ReadTo consumes the closing ETX (char 3) but leaves it out of the result, so
                 // res[0] is the leading STX and res[1]..res[3] are the three status characters;
                 // for "<STX>S10..." they are 'S', '1', '0'.
-                res = (sPort.ReadTo(((char)3).ToString())).ToArray();
+                res = sPort.ReadTo(((char)3).ToString()).ToArray();
             }
             catch
             {
                 // If the read fails, res keeps its seven '\0' characters, so none of the checks
                 // below match and this value is what gets returned.
-                r = 15.ToString();
+                r = "15";
             }
 
             // Response: <STX>S10<EXT>       <ETX>	
             if ((res[1].ToString() + res[2].ToString() + res[3].ToString()) == "S10")
             {
-                r = 12.ToString();
+                r = "12";
             }
 
 
             // Response: <STX>S20<EXT>    <ETX>
             else if ((res[1].ToString() + res[2].ToString() + res[3].ToString()) == "S20")
             {
-                r = 13.ToString();
+                r = "13";
             }
 
 
             // Response: <STX>S00<EXT>    <ETX>
             else if ((res[1].ToString() + res[2].ToString() + res[3].ToString()) == "S00")
             {
-                r = 11.ToString();
+                r = "11";
             }
 
             // "ok" is returned only when a reply was read and its status matched none of the three
@@ -307,9 +306,6 @@ namespace AveryBerkel6710SO
 
         public override void Claim(int timeout)
         {
-            int counter = 0;
-            timeout = counter + 100;
-            
         }
 
 
@@ -373,9 +369,6 @@ namespace AveryBerkel6710SO
         {
             char[] res = new char[16];
 
-            decimal r;
-            r = 0;
-
             // "W" followed by a carriage return requests one weight reading. The pause that
             // follows works the same way as in CheckHealth.
             sPort.Write("W\r");
@@ -384,7 +377,7 @@ namespace AveryBerkel6710SO
             {
                 // As in CheckHealth, the ETX terminator is dropped, so res[0] is STX and the
                 // status characters start at res[1].
-                res = (sPort.ReadTo(((char)3).ToString())).ToArray();
+                res = sPort.ReadTo(((char)3).ToString()).ToArray();
             }
             catch
             {
@@ -410,16 +403,13 @@ namespace AveryBerkel6710SO
                 // The six characters after the status and its separator are parsed as a decimal
                 // using the current culture. If they are not numeric, decimal.Parse throws a
                 // FormatException, and nothing here catches it.
-                r = decimal.Parse(res[5].ToString() + res[6].ToString() + res[7].ToString() + res[8].ToString() + res[9].ToString() + res[10].ToString());
-                return r;
+                return decimal.Parse(res[5].ToString() + res[6].ToString() + res[7].ToString() + res[8].ToString() + res[9].ToString() + res[10].ToString());
             }
         }
 
 
         public override void Release()
         {
-            int counter = 0;
-            counter++;
         }
 
 

@@ -244,10 +244,10 @@ namespace BookShipper
                                             reader2.Read();
 
                                             //Get data
-                                            string row1 = reader2["BookTitle"].ToString();
-                                            string row2 = reader2["BarCode"].ToString();
-                                            string row3 = reader2["Price"].ToString();
-                                            string row4 = reader2["Qty"].ToString();
+                                            string title = reader2["BookTitle"].ToString();
+                                            string barCode = reader2["BarCode"].ToString();
+                                            string unitPrice = reader2["Price"].ToString();
+                                            string stockQty = reader2["Qty"].ToString();
 
                                             //Determine add checkbox
                                             if (rbAdd.IsChecked.Equals(true))
@@ -263,20 +263,20 @@ namespace BookShipper
                                                         // The quantity in the sale may never exceed the
                                                         // stock count read from the inventory row. If a scan
                                                         // would go past it, only the status message changes.
-                                                        if (qty <= int.Parse(row4))
+                                                        if (qty <= int.Parse(stockQty))
                                                         {
                                                             // The Price column holds the line total, not the
                                                             // unit price, so each scan adds one unit price to
                                                             // it. For example, a unit price of 12.50 with a line
                                                             // already at 12.50 becomes 25.00 once Qty reaches 2.
-                                                            float totalPrice = float.Parse(row["Price"].ToString()) + float.Parse(row3);
+                                                            float totalPrice = float.Parse(row["Price"].ToString()) + float.Parse(unitPrice);
 
                                                             //Update table
                                                             row["Qty"] = qty.ToString();
                                                             row["Price"] = totalPrice.ToString("0.00");
 
                                                             //Update sales subtotal
-                                                            float saleSubtotal = float.Parse(txtSaleTotal.Text.ToString()) + float.Parse(row3);
+                                                            float saleSubtotal = float.Parse(txtSaleTotal.Text) + float.Parse(unitPrice);
                                                             txtSaleTotal.Text = saleSubtotal.ToString("0.00");
 
                                                             updateTable = true;
@@ -298,16 +298,16 @@ namespace BookShipper
                                                 {
                                                     // A new line is only added when the inventory shows
                                                     // at least one copy in stock.
-                                                    if (int.Parse(row4) >= 1)
+                                                    if (int.Parse(stockQty) >= 1)
                                                     {
                                                         // The values must follow the column order set in
                                                         // SalesTabletSetup: ISBN, Title, Qty, Price. The bar
                                                         // code goes in as ISBN and the unit price as the
                                                         // first line total.
-                                                        saleTable.Rows.Add(new object[] { row2, row1, "1", row3 });
+                                                        saleTable.Rows.Add(new object[] { barCode, title, "1", unitPrice });
 
                                                         //Update sales subtotal
-                                                        float totalValue = float.Parse(txtSaleTotal.Text.ToString()) + float.Parse(row3);
+                                                        float totalValue = float.Parse(txtSaleTotal.Text) + float.Parse(unitPrice);
                                                         txtSaleTotal.Text = totalValue.ToString("0.00");
                                                     }
                                                     else
@@ -340,14 +340,14 @@ namespace BookShipper
                                                         {
                                                             // This subtracts one unit price from the line total,
                                                             // which mirrors the add path.
-                                                            float totalPrice = float.Parse(row["Price"].ToString()) - float.Parse(row3);
+                                                            float totalPrice = float.Parse(row["Price"].ToString()) - float.Parse(unitPrice);
 
                                                             //Update table
                                                             row["Qty"] = qty.ToString();
                                                             row["Price"] = totalPrice.ToString("0.00");
 
                                                             //Update sales subtotal
-                                                            float saleSubtotal = float.Parse(txtSaleTotal.Text.ToString()) - float.Parse(row3);
+                                                            float saleSubtotal = float.Parse(txtSaleTotal.Text) - float.Parse(unitPrice);
                                                             txtSaleTotal.Text = saleSubtotal.ToString("0.00");
 
                                                             //Remove empty rows
@@ -467,7 +467,7 @@ namespace BookShipper
                                 receiptJob.PrintLine(row["ISBN"].ToString()+"  QTY: "+row["Qty"].ToString()+ "  " + row["Price"].ToString());
                             }
                             receiptJob.PrintLine("");
-                            receiptJob.PrintLine("Sales Total:           $ " + txtSaleTotal.Text.ToString());
+                            receiptJob.PrintLine("Sales Total:           $ " + txtSaleTotal.Text);
                             receiptJob.PrintLine("");
                             receiptJob.PrintLine("");
                             receiptJob.PrintLine("Total Shipping Weight (lbs): " + txtWeight.Text);

@@ -1,4 +1,3 @@
-using POSScale_Bridge;
 using System;
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.AppService;
@@ -115,7 +114,7 @@ namespace POSScale_Bridge
         {
             // The close waits on this deferral until Complete below, so the endProcess message can
             // be sent before the window goes away; Complete runs even when sending fails.
-            var defferal = e.GetDeferral();
+            var deferral = e.GetDeferral();
             var message = new ValueSet { { "request", "endProcess" } };
             try
             {
@@ -129,9 +128,8 @@ namespace POSScale_Bridge
             }
             catch (Exception ex)
             {
-                var error = ex.ToString();
             }
-            defferal.Complete();
+            deferral.Complete();
         }
         #endregion
     }

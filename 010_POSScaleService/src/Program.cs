@@ -125,8 +125,8 @@ namespace POSScaleService
                       // The send is not awaited, so the console line below can print before the
                       // response has gone out. Clearing the set afterwards only affects this local
                       // object.
-                      var status = args.Request.SendResponseAsync(response);
-                      Console.WriteLine($"Sending response: '{"scaleReady"}'");
+                      args.Request.SendResponseAsync(response);
+                      Console.WriteLine("Sending response: 'scaleReady'");
                       Console.WriteLine();
                       response.Clear();
                     }
@@ -146,7 +146,7 @@ namespace POSScaleService
 
                         response.Add("response", currentWeightString);
 
-                        var status = args.Request.SendResponseAsync(response);
+                        args.Request.SendResponseAsync(response);
                         Console.WriteLine($"Sending response: '{currentWeightString}'");
                         Console.WriteLine();
                         response.Clear();
@@ -170,8 +170,8 @@ namespace POSScaleService
                         myScale.ZeroScale();
                         response.Add("response", "Scale has been set to zero");
 
-                        var status = args.Request.SendResponseAsync(response);
-                        Console.WriteLine($"Sending response: '{"Scale has been set to zero"}'");
+                        args.Request.SendResponseAsync(response);
+                        Console.WriteLine("Sending response: 'Scale has been set to zero'");
                         Console.WriteLine();
                         response.Clear();
                     }
@@ -195,8 +195,8 @@ namespace POSScaleService
                             case "11":
                                 response.Add("response", "Stable-not-zero");
 
-                                var status11 = args.Request.SendResponseAsync(response);
-                                Console.WriteLine($"Sending response: '{"Stable and not zero"}'");
+                                args.Request.SendResponseAsync(response);
+                                Console.WriteLine("Sending response: 'Stable and not zero'");
                                 Console.WriteLine();
                                 response.Clear();
                                 break;
@@ -204,8 +204,8 @@ namespace POSScaleService
                             case "12":
                                 response.Add("response", "In-motion-not-ready");
 
-                                var status12 = args.Request.SendResponseAsync(response);
-                                Console.WriteLine($"Sending response: '{"In motion, not ready"}'");
+                                args.Request.SendResponseAsync(response);
+                                Console.WriteLine("Sending response: 'In motion, not ready'");
                                 Console.WriteLine();
                                 response.Clear();
                                 break;
@@ -213,8 +213,8 @@ namespace POSScaleService
                             case "13":
                                 response.Add("response", "Stable-and-at-zero");
 
-                                var status13 = args.Request.SendResponseAsync(response);
-                                Console.WriteLine($"Sending response: '{"Stable and at zero"}'");
+                                args.Request.SendResponseAsync(response);
+                                Console.WriteLine("Sending response: 'Stable and at zero'");
                                 Console.WriteLine();
                                 response.Clear();
                                 break;
@@ -222,8 +222,8 @@ namespace POSScaleService
                             case "201":
                                 response.Add("response", "Over Max Weight");
 
-                                var status201 = args.Request.SendResponseAsync(response);
-                                Console.WriteLine($"Sending response: '{"Over Max Weight"}'");
+                                args.Request.SendResponseAsync(response);
+                                Console.WriteLine("Sending response: 'Over Max Weight'");
                                 Console.WriteLine();
                                 response.Clear();
                                 break;
@@ -231,8 +231,8 @@ namespace POSScaleService
                             default:
                                 response.Add("response", "Unknown Error");
 
-                                var statusError = args.Request.SendResponseAsync(response);
-                                Console.WriteLine($"Sending response: '{"Unkown Error"}'");
+                                args.Request.SendResponseAsync(response);
+                                Console.WriteLine("Sending response: 'Unkown Error'");
                                 Console.WriteLine();
                                 response.Clear();
                                 break;
@@ -250,7 +250,7 @@ namespace POSScaleService
                 case "endProcess":
                     response.Add("response", "processEnded");
 
-                    var statusEnd = args.Request.SendResponseAsync(response);
+                    args.Request.SendResponseAsync(response);
                     // Clearing the flag lets the polling loop in Main end within about a second,
                     // which ends the process. The response is sent first but not awaited, so it
                     // may not reach the app before exit.

@@ -45,7 +45,7 @@ namespace Barcode_DevicePicker
             }
             catch (NullReferenceException e) { 
                 txtStatus.Text = "Error getting device: " + e.ToString();
-            };
+            }
             // If the pick or open fails, this returns whatever the field already held, which is
             // null on the first run.
             return scanner;

@@ -109,7 +109,7 @@ namespace BookInventory
                     new Microsoft.Toolkit.Uwp.UI.Controls.DataGridTextColumn
                     {
                         Header = inventoryTable.Columns[index].ColumnName,
-                        Binding = new Windows.UI.Xaml.Data.Binding { Path = new Windows.UI.Xaml.PropertyPath($"[{index.ToString()}]") }
+                        Binding = new Windows.UI.Xaml.Data.Binding { Path = new Windows.UI.Xaml.PropertyPath($"[{index}]") }
                     }
                 );
             }

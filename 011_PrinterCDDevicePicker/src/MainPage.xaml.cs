@@ -98,7 +98,7 @@ namespace PrinterCD_DevicePicker
             // that ID, the status reads "Printer Not Found" and the picker is not offered.
             if (localSettings.Values["printerDeviceID"] != null)
             {
-                myPrinter = await PosPrinter.FromIdAsync(localSettings.Values["printerDeviceID"].ToString()); ;
+                myPrinter = await PosPrinter.FromIdAsync(localSettings.Values["printerDeviceID"].ToString());
             }
             else
             {

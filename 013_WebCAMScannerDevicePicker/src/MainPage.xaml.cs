@@ -44,7 +44,7 @@ namespace WebCAMScanner_DevicePicker
             }
             // If the pick fails, this still returns whatever scanner was set by an earlier call,
             // so a second run can reuse the old device.
-            return (this.scanner);
+            return this.scanner;
         }
 
         /// <summary>
@@ -74,10 +74,10 @@ namespace WebCAMScanner_DevicePicker
                     // Check device for a UVC video generator device and create MediaCapture               
                     if (!string.IsNullOrEmpty(this.scanner.VideoDeviceId))
                     {
-                        await this.StartMediaCaptureASync(this.scanner.VideoDeviceId);
+                        await this.StartMediaCaptureAsync(this.scanner.VideoDeviceId);
                     }
 
-                    // This replaces any camera error written during StartMediaCaptureASync.
+                    // This replaces any camera error written during StartMediaCaptureAsync.
                     this.txtStatus.Text = "Scanner claimed";
                 }
                 else
@@ -128,7 +128,7 @@ namespace WebCAMScanner_DevicePicker
                 this.lstItems.Items.Add(stringDataLabel);
             });
         }
-        private async Task StartMediaCaptureASync(string videoDeviceId)
+        private async Task StartMediaCaptureAsync(string videoDeviceId)
         {
             // A capture started by an earlier setup is disposed first, so it lets the camera go.
             this.mediaCapture?.Dispose();
@@ -155,8 +155,7 @@ namespace WebCAMScanner_DevicePicker
             }
             catch (Exception ex)
             {
-                var errMsg = ex.Message;
-                this.txtStatus.Text = "Failed to initialize the camera: " + errMsg;
+                this.txtStatus.Text = "Failed to initialize the camera: " + ex.Message;
             }
 
             if (videoInitStatus)

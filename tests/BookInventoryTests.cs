@@ -4,7 +4,7 @@ namespace Tests
 {
     public class BookInventoryTests
     {
-        static string Start(string dataHome) => App.Run("004_BookInventory", "BookInventory", dataHome, "close");
+        static string Start(string dataHome) => App.Run("BookInventory", "BookInventory", dataHome, "close");
 
         [Fact]
         public void Start_CreatesInventoryAndShowsItsFourBooks()

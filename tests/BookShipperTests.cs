@@ -9,7 +9,7 @@ namespace Tests
     {
         const string Starter = "9780991188727", Java = "9780991188734", Handbook = "9780984280124";
 
-        static AppSession Start(string home, string port = null) => new AppSession("005_BookShipper", "BookShipper", home,
+        static AppSession Start(string home, string port = null) => new AppSession("BookShipper", "BookShipper", home,
             ScaleBridgeTests.Configuration(port ?? Path.Combine(Built.TempDir(), "no-scale")));
 
         /// <summary>Starts 005, picks the scanner if the picker opens, and sends the input.</summary>

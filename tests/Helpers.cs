@@ -176,7 +176,7 @@ namespace Tests
         static readonly Lazy<string> template = new Lazy<string>(() =>
         {
             string home = Built.TempDir();
-            App.Run("004_BookInventory", "BookInventory", home, "close");
+            App.Run("BookInventory", "BookInventory", home, "close");
             return Path.Combine(home, "Publishers", "Inventory", "bookInventory.db");
         });
 

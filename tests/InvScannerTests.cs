@@ -4,7 +4,7 @@ namespace Tests
 {
     public class InvScannerTests
     {
-        static string Run(string home, params string[] input) => App.Run("007_InvScanner", "InvScanner", home, input);
+        static string Run(string home, params string[] input) => App.Run("InvScanner", "InvScanner", home, input);
 
         [Fact]
         public void Browse_ScanAndCount_ThenSavedScannerIsClaimedOnNextStart()

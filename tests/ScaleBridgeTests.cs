@@ -13,13 +13,13 @@ namespace Tests
         internal static string Configuration(string port)
         {
             string file = Path.Combine(Built.TempDir(), "PosConfiguration.xml");
-            File.WriteAllText(file, File.ReadAllText(Path.Combine(Built.Root, "010_POSScaleService/src/PosConfiguration.xml")).Replace("/tmp/scale", port));
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(Built.Root, "POSScaleService/src/PosConfiguration.xml")).Replace("/tmp/scale", port));
             return file;
         }
 
         static AppSession Start(string port)
         {
-            var app = new AppSession("009_POSScaleBridge", "POSScale_Bridge", Built.TempDir(), Configuration(port));
+            var app = new AppSession("POSScaleBridge", "POSScale_Bridge", Built.TempDir(), Configuration(port));
             app.WaitFor("txtStatus: ", 2);
             return app;
         }
@@ -92,7 +92,7 @@ namespace Tests
         public void GetWeight_BeforeClaimOrWithoutScale_ShowsErrorAndAppKeepsRunning()
         {
             using var scale = new ScaleStandIn("2.50");
-            using var app = new AppSession("009_POSScaleBridge", "POSScale_Bridge", Built.TempDir(), Configuration(scale.PortPath));
+            using var app = new AppSession("POSScaleBridge", "POSScale_Bridge", Built.TempDir(), Configuration(scale.PortPath));
             app.WaitFor("Connection established");
             Click(app, "btnGetWeight", "txtStatus: Error to communicate with scale");
             app.WaitFor("txtStatus: scaleReady");
@@ -115,7 +115,7 @@ namespace Tests
             finally { System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", previous); }
 
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
-            start.ArgumentList.Add(Built.Dll("010_POSScaleService", "POSScaleService"));
+            start.ArgumentList.Add(Built.Dll("POSScaleService", "POSScaleService"));
             start.Environment["XDG_DATA_HOME"] = home;
             start.Environment["APPX_PACKAGE_FAMILY_NAME"] = family;
             using var service = Process.Start(start);

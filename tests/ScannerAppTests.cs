@@ -5,7 +5,7 @@ namespace Tests
     public class ScannerAppTests
     {
         static string Run002(params string[] input) =>
-            App.Run("002_BarcodeDevicePicker", "Barcode_DevicePicker", Built.TempDir(), input);
+            App.Run("BarcodeDevicePicker", "Barcode_DevicePicker", Built.TempDir(), input);
 
         [Fact]
         public void BarcodePicker_PickClaims_ScanAddsLabelDataSymbology_StatusAndContendShow()
@@ -36,7 +36,7 @@ namespace Tests
         [Fact]
         public void BarcodeWatcher_ListsScanners_TapClaimsOnlyTheTappedOne_ScansAndStatusAdded_DetachRemovesRow()
         {
-            string output = App.Run("003_BarcodeDeviceWatcher", "Barcode_DeviceWatcher", Built.TempDir(),
+            string output = App.Run("BarcodeDeviceWatcher", "Barcode_DeviceWatcher", Built.TempDir(),
                 "attach scanner Handheld Scanner", "detach camera-scanner-1", "tap lstDevice 0", "tap lstDevice 1",
                 "scan ABC", "status scanner-2 Online 3", "contend scanner-2");
             Assert.Equal(new[] { "0: Barcode Scanner", "1: Handheld Scanner" }, App.Rows(output, "lstDevice"));
@@ -48,7 +48,7 @@ namespace Tests
         [Fact]
         public void MsrWatcher_ClaimsReader_ShowsBankAamvaAndVendorCards_StatusContendAndRemoval()
         {
-            string output = App.Run("008_MSRDeviceWatcher", "MSR_DeviceWatcher", Built.TempDir(),
+            string output = App.Run("MSRDeviceWatcher", "MSR_DeviceWatcher", Built.TempDir(),
                 "wait 0.5",
                 "swipe %B4111111111111111^DOE/JOHN^2512101?|;4111111111111111=2512101?||",
                 "swipe %WASEATTLE^DOE$JOHN$Q^123 MAIN ST^?|;636045DOEJ123456=2512199001019?|%0198101      C NONE          M510180BRNBLU?|",
@@ -56,7 +56,7 @@ namespace Tests
             Assert.Contains("txtStatus: Found MSR: Magnetic Stripe Reader | msr-1 Claimed", output);
             Assert.Equal(new[] { "0: 4111111111111111", "1: JOHN", "2: DOE", "3: BLU", "4: DOEJ123456",
                 "5: ABC", "6: DEF", "7: ", "8: JKL", "9: MSRStatus: Authenticated 3" }, App.Rows(output, "lstMSRData"));
-            output = App.Run("008_MSRDeviceWatcher", "MSR_DeviceWatcher", Built.TempDir(), "wait 0.5", "contend msr-1", "detach msr-1");
+            output = App.Run("MSRDeviceWatcher", "MSR_DeviceWatcher", Built.TempDir(), "wait 0.5", "contend msr-1", "detach msr-1");
             Assert.Contains("txtStatus: Event ReleaseDeviceRequested received. Retaining the MSR.", output);
             Assert.Equal("MSR Removed: msr-1", App.Last(output, "txtStatus"));
         }
@@ -64,13 +64,13 @@ namespace Tests
         [Fact]
         public void CameraScanner_ClaimedWithPreview_ScansAndStatus_PlainScannerHasNoPreview()
         {
-            string output = App.Run("013_WebCAMScannerDevicePicker", "WebCAMScanner_DevicePicker", Built.TempDir(),
+            string output = App.Run("WebCAMScannerDevicePicker", "WebCAMScanner_DevicePicker", Built.TempDir(),
                 "pick 2", "scan ABC-123", "status camera-scanner-1 Online");
             Assert.Contains("txtStatus: Scanner claimed", output);
             Assert.Equal("[preview of camera camera-1]", App.Last(output, "ceWEBCAM1"));
             Assert.Equal(new[] { "0: ABC-123" }, App.Rows(output, "lstItems"));
             Assert.Equal("Scanner status: Online 0", App.Last(output, "txtStatus"));
-            output = App.Run("013_WebCAMScannerDevicePicker", "WebCAMScanner_DevicePicker", Built.TempDir(), "pick 1");
+            output = App.Run("WebCAMScannerDevicePicker", "WebCAMScanner_DevicePicker", Built.TempDir(), "pick 1");
             Assert.Equal("Scanner claimed", App.Last(output, "txtStatus"));
             Assert.Equal("", App.Last(output, "ceWEBCAM1"));
         }

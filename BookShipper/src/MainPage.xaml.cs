@@ -630,7 +630,7 @@ namespace BookShipper
                 // and the deferral still completes.
                 App.AppConnection.Dispose();
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
 
             deferral.Complete();
 
